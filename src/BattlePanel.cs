@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Text;
 using UnityEngine.UI;
-using ThreadPool;
+using static ThreadPool;
 
 /// <summary>
 /// Main battle overlay: registers the network handlers, handles hotkeys, sends the heartbeat, and
@@ -39,17 +39,17 @@ public class BattlePanel : MonoBehaviour
 		m_data = DataManager.Instance;
         // The cursor starts locked; the F1, Keypad0 and L keys below toggle it.
         Cursor.lockState = CursorLockMode.Locked;
-        MainLoop.RegisterMessage((int)MessageID.MSG_CHAT_MESSAGE, OnChatMessage);
-        MainLoop.RegisterMessage((int)MessageID.MSG_ROBOT_STATUS, OnRobotStatus);
-		MainLoop.RegisterMessage((int)MessageID.MSG_ROBOT_EVENT, OnRobotEvent);
-		MainLoop.RegisterMessage((int)MessageID.MSG_GAME_INFO, OnGameStatus);
-		MainLoop.RegisterMessage((int)MessageID.MSG_SERVER_CMD, OnServerCtrl);
-		MainLoop.RegisterMessage((int)MessageID.MSG_ENVIRONMENT_INFO, OnEnvironmentStatus);
-		MainLoop.RegisterMessage((int)MessageID.MSG_WARNING_INFO, OnServerWarning);
-		MainLoop.RegisterMessage((int)MessageID.MSG_TEAM_INFO, OnTeamInfo);
-		MainLoop.RegisterMessage((int)MessageID.MSG_CLIENT_CFG, OnClientCfg);
-		MainLoop.RegisterMessage((int)MessageID.MSG_HP_CHANGE, OnHPChangeInfo);
-		MainLoop.RegisterMessage((int)MessageID.MSG_TRIGGER_EVENT, OnTriggerEvent);
+        MainLoop.RegisterMessage((int)MsgID.NET_CMD_CHAT_MSG, OnChatMessage);
+        MainLoop.RegisterMessage((int)MsgID.NET_CMD_ROBOT_STATUS, OnRobotStatus);
+		MainLoop.RegisterMessage((int)MsgID.NET_CMD_ROBOT_EVENT, OnRobotEvent);
+		MainLoop.RegisterMessage((int)MsgID.NET_CMD_GAME_STATUS, OnGameStatus);
+		MainLoop.RegisterMessage((int)MsgID.NET_CMD_SERVER_CTRL, OnServerCtrl);
+		MainLoop.RegisterMessage((int)MsgID.NET_CMD_ENVIRONMENT_STATUS, OnEnvironmentStatus);
+		MainLoop.RegisterMessage((int)MsgID.NET_CMD_SERVER_WARNING, OnServerWarning);
+		MainLoop.RegisterMessage((int)MsgID.NET_CMD_TEAM_INFO, OnTeamInfo);
+		MainLoop.RegisterMessage((int)MsgID.NET_CMD_CLIENT_CFG, OnClientCfg);
+		MainLoop.RegisterMessage((int)MsgID.NET_CMD_HPCHANGE_INFO, OnHPChangeInfo);
+		MainLoop.RegisterMessage((int)MsgID.NET_CMD_BUFF_INFO, OnTriggerEvent);
 	}
 
 	void OnDestroy()
@@ -92,7 +92,7 @@ public class BattlePanel : MonoBehaviour
 		// Sends a heartbeat at most about once per second, and only after login succeeds; the
 		// timer keeps running before login.
 		m_heartTime += Time.deltaTime;
-		if (m_data.LoginStatus == (int)LoginStatus.LoginOK && m_heartTime > 1f) {
+		if (m_data.LoginStatus == (int)DataManager.LOGIN_STATUS_LOGINED && m_heartTime > 1f) {
 			SendHeartPackage();
 			m_heartTime = 0;
 		}
@@ -162,7 +162,7 @@ public class BattlePanel : MonoBehaviour
         package.cmd_type = 11;
         package.data_length = 0;
         byte[] bypackage = NetManager.Instance.StructToBytes(package);
-        NetLoop.SendMessage ((int)SDKNetMsg.MSG_SDK_TO_SERVER, bypackage);
+        NetLoop.SendMessage ((int)MsgID.CMD_SEND_PROTO, bypackage);
     }
 	
 	private void OnChatMessage(byte[] package)
@@ -185,11 +185,11 @@ public class BattlePanel : MonoBehaviour
 		// This range check keeps the array indexing below inside slots 1 to 10.
 		if (pkgStatus.robot.id <= 0 || pkgStatus.robot.id > 10)
 			return;
-		if (pkgStatus.robot.type != (int)RobotType.ROBOT_TYPE_BASE && pkgStatus.robot.type != (int)RobotType.ROBOT_TYPE_INFANTRY_1
-			&& pkgStatus.robot.type != (int)RobotType.ROBOT_TYPE_INFANTRY_2 && pkgStatus.robot.type != (int)RobotType.ROBOT_TYPE_HERO)
+		if (pkgStatus.robot.type != (int)RobotType.BASE && pkgStatus.robot.type != (int)RobotType.INFANTRY
+			&& pkgStatus.robot.type != (int)RobotType.HERO && pkgStatus.robot.type != (int)RobotType.SAPPER)
 			return;
 		// Receiving any status counts as proof of life and resets the matching 5-second timeout.
-		if (pkgStatus.robot.type == (int)RobotType.ROBOT_TYPE_BASE) {
+		if (pkgStatus.robot.type == (int)RobotType.BASE) {
 			if (pkgStatus.robot.id == 1) {
 				// Base id 1 is red; every other base id resets the blue timer, but HP is only
 				// stored for id 2.
@@ -200,7 +200,7 @@ public class BattlePanel : MonoBehaviour
 		} else if (pkgStatus.robot.id >= 1 && pkgStatus.robot.id <= 10) {
 			m_data.RobotsTime [pkgStatus.robot.id] = 0;
 		}
-		if (pkgStatus.robot.type == (int)RobotType.ROBOT_TYPE_BASE) {
+		if (pkgStatus.robot.type == (int)RobotType.BASE) {
 			if (pkgStatus.robot.id == 1) {
 				m_data.RedBaseHP = pkgStatus.status.hp;
 			} else if (pkgStatus.robot.id == 2) {
@@ -215,7 +215,7 @@ public class BattlePanel : MonoBehaviour
 			m_data.RobotsPosition [robotid].z = pkgStatus.status.gps.z;
 		}
 		RobotModuleStatus moduleStatus = null;
-		if (pkgStatus.robot.type == (int)RobotType.ROBOT_TYPE_BASE) {
+		if (pkgStatus.robot.type == (int)RobotType.BASE) {
 			if (pkgStatus.robot.id == 1)
 				moduleStatus = m_data.RedBaseModule;
 			else if (pkgStatus.robot.id == 2)
@@ -240,22 +240,22 @@ public class BattlePanel : MonoBehaviour
 		moduleStatus.shooter1 = (byte)(shooterDetect1 == 0 ? 1 : 0);
 
 		// The summary fields are only updated for our own robot.
-		if (pkgStatus.robot.type != (int)RobotType.ROBOT_TYPE_BASE && pkgStatus.robot.id == m_data.RobotID) {
+		if (pkgStatus.robot.type != (int)RobotType.BASE && pkgStatus.robot.id == m_data.RobotID) {
 			if (m_data.NowHP != m_data.RobotsHP [m_data.RobotID]) {
 				m_data.NowHP = m_data.RobotsHP [m_data.RobotID];
 			}
 			switch (pkgStatus.robot.type) {
-			case (int)RobotType.ROBOT_TYPE_INFANTRY_1:
+			case (int)RobotType.INFANTRY:
 				if (m_data.MaxHP != 1500) {
 					m_data.MaxHP = 1500;
 				}
 				break;
-			case (int)RobotType.ROBOT_TYPE_INFANTRY_2:
+			case (int)RobotType.HERO:
 				if (m_data.MaxHP != 5000) {
 					m_data.MaxHP = 5000;
 				}
 				break;
-			case (int)RobotType.ROBOT_TYPE_HERO:
+			case (int)RobotType.SAPPER:
 				if (m_data.MaxHP != 1500) {
 					m_data.MaxHP = 1500;
 				}
@@ -276,14 +276,14 @@ public class BattlePanel : MonoBehaviour
 		int uLen = NetManager.Instance.GetUDPHeaderLen ();
 		int fLen = NetManager.Instance.GetV3HeaderLen ();
 		common_package_v3 v3 = (common_package_v3)NetManager.Instance.BytesToStruct(bypackage, uLen, typeof(common_package_v3));
-		if (v3.cmd_id == (int)RobotEventCmdID.ROBOTEVENT_HP_CHANGE) {
+		if (v3.cmd_id == (int)ROBOTEVENT_SUBEVENT.HP_CHANGED) {
 			// For a base, the robot id is compared with our team ID.
-			if (v3.robot.type == (int)RobotType.ROBOT_TYPE_BASE && m_data.TeamID == v3.robot.id) {
+			if (v3.robot.type == (int)RobotType.BASE && m_data.TeamID == v3.robot.id) {
 				HP_change_event_t hpChgEvent = (HP_change_event_t)NetManager.Instance.BytesToStruct(bypackage, uLen + fLen, typeof(HP_change_event_t));
 				if (hpChgEvent.type == (int)HPChangeType.HPCHANGE_ATTACK) {
 					Debug.Log("己方基地正在遭受攻击");
 				}
-			} else if (v3.robot.type != (int)RobotType.ROBOT_TYPE_BASE && v3.robot.id == m_data.RobotID) {
+			} else if (v3.robot.type != (int)RobotType.BASE && v3.robot.id == m_data.RobotID) {
 				HP_change_event_t hpChgEvent = (HP_change_event_t)NetManager.Instance.BytesToStruct(bypackage, uLen + fLen, typeof(HP_change_event_t));
 				if (hpChgEvent.type == (int)HPChangeType.HPCHANGE_ATTACK) {	// 正在被攻击
 					// Only hit ids 0 to 3 have a hit effect.
@@ -304,18 +304,18 @@ public class BattlePanel : MonoBehaviour
 					warningWidget.Play("Offline");
 				}
 			}
-		} else if (v3.cmd_id == (int)RobotEventCmdID.ROBOTEVENT_START_LOCATE) {	// 定位
+		} else if (v3.cmd_id == (int)ROBOTEVENT_SUBEVENT.START_LOCATE) {	// 定位
 			// Locate events stop here, before the own-robot filter below.
 			return;
 		}
 		// Fire and custom events are applied only for our own robot.
 		if (v3.robot.id != m_data.RobotID)
 			return;
-		if (v3.cmd_id == (int)RobotEventCmdID.ROBOTEVENT_FIRE_ANNOUN) {
+		if (v3.cmd_id == (int)ROBOTEVENT_SUBEVENT.WEAPON_FIRE) {
 			weapon_fire_event_t evt = (weapon_fire_event_t)NetManager.Instance.BytesToStruct(bypackage, uLen + fLen, typeof(weapon_fire_event_t));
 			m_data.Speed = evt.speed;
 			m_data.Frequence = evt.frequence;
-		} else if (v3.cmd_id == (int)RobotEventCmdID.ROBOTEVENT_CUSTOM) {
+		} else if (v3.cmd_id == (int)ROBOTEVENT_SUBEVENT.STUDENT_CUSTOM) {
 			student_custom evt = (student_custom)NetManager.Instance.BytesToStruct(bypackage, uLen + fLen, typeof(student_custom));
 			m_data.CustomData1 = evt.data_0;
 			m_data.CustomData2 = evt.data_1;
@@ -339,39 +339,39 @@ public class BattlePanel : MonoBehaviour
 		int selfCheckTime = pkgStatus.game_duration + 5;
 		int gameTime = pkgStatus.game_duration;
 		switch (m_data.GameProgressStatus) {
-		case (int)GameProgress.GAMEPROGRESS_NOT_START:
+		case (int)GAMESTATE.READY:
 			m_data.PrepareCountDownTime = 0;
 			break;
-		case (int)GameProgress.GAMEPROGRESS_PREPARE:
+		case (int)GAMESTATE.PREPARING:
 			// For example, with a duration of 420, a self-check of 60 and a timeLine of 500, the
 			// prepare countdown is 15.
 			m_data.PrepareCountDownTime = pkgStatus.timeLine - fullTime;
 			break;
-		case (int)GameProgress.GAMEPROGRESS_SELFCHECK:
+		case (int)GAMESTATE.SELFCHECKING:
 			m_data.PrepareCountDownTime = pkgStatus.timeLine - selfCheckTime;
 			break;
 		// In the 5-second countdown, timeLine minus the game duration gives 5 down to 1, which
 		// FreezeWidget expects.
-		case (int)GameProgress.GAMEPROGRESS_5sec_CD:
+		case (int)GAMESTATE.FREEZE:
 			m_data.PrepareCountDownTime = pkgStatus.timeLine - gameTime;
 			break;
-		case (int)GameProgress.GAMEPROGRESS_GLOBAL_FIGHTING:
+		case (int)GAMESTATE.FIGHTING:
 			m_data.GameCountDownTime = pkgStatus.timeLine;
 			break;
-		case (int)GameProgress.GAMEPROGRESS_BATTLE_OVER:
+		case (int)GAMESTATE.VALIDATING:
 			m_data.PrepareCountDownTime = 0;
 			break;
-		case (int)GameProgress.GAMEPROGRESS_BATTLE_REWARD:
+		case (int)GAMESTATE.WAIT_REPLAY:
 			m_data.PrepareCountDownTime = 0;
 			break;
-		case (int)GameProgress.GAMEPROGRESS_GAME_OVER:
+		case (int)GAMESTATE.CONFIRMED:
 			m_data.PrepareCountDownTime = 0;
 			m_data.WinTeamID = pkgStatus.winner_team;
 			m_data.GameOverReason = pkgStatus.criterion;
 			break;
 		}
 		// Outside the fighting phase, the game countdown is kept at zero.
-		if (m_data.GameProgressStatus != (int)GameProgress.GAMEPROGRESS_GLOBAL_FIGHTING && m_data.GameCountDownTime != 0)
+		if (m_data.GameProgressStatus != (int)GAMESTATE.FIGHTING && m_data.GameCountDownTime != 0)
 			m_data.GameCountDownTime = 0;
 		m_data.ScoreRed = pkgStatus.scoreR;
 		m_data.ScoreBlue = pkgStatus.scoreB;

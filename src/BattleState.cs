@@ -58,7 +58,7 @@ public class BattleState : MonoBehaviour
 		battlePanel = this.GetComponent<BattlePanel> ();
 		// Start goes through SetStateInternal so the not-started state is applied even though
 		// m_curState already holds its default value.
-		SetStateInternal ((int)GameProgress.GAMEPROGRESS_NOT_START);
+		SetStateInternal ((int)GAMESTATE.READY);
 	}
 	
 	// Update is called once per frame
@@ -84,10 +84,10 @@ public class BattleState : MonoBehaviour
 			Destroy (CurrentObj);
 		}
 		// The destroyed panel survives only while fighting.
-		if (battlePanel.destroyedPanel != null && state != (int)GameProgress.GAMEPROGRESS_GLOBAL_FIGHTING) {
+		if (battlePanel.destroyedPanel != null && state != (int)GAMESTATE.FIGHTING) {
 			Destroy (battlePanel.destroyedPanel);
 		}
-		if (state == (int)GameProgress.GAMEPROGRESS_GLOBAL_FIGHTING) {
+		if (state == (int)GAMESTATE.FIGHTING) {
 			// The spirit and destroy timers run only while fighting and are cleared in every other
 			// state.
 			m_MapManager.SetSpiritTime (60f);
@@ -98,25 +98,25 @@ public class BattleState : MonoBehaviour
 		}
 
 		switch (state) {
-		case (int)GameProgress.GAMEPROGRESS_NOT_START:
+		case (int)GAMESTATE.READY:
 			break;
-		case (int)GameProgress.GAMEPROGRESS_PREPARE:
+		case (int)GAMESTATE.PREPARING:
 			CurrentObj = Instantiate (prefabPreparing, base.transform, false) as GameObject;
 			break;
-		case (int)GameProgress.GAMEPROGRESS_SELFCHECK:
+		case (int)GAMESTATE.SELFCHECKING:
 			CurrentObj = Instantiate (prefabSelfchecking, base.transform, false) as GameObject;
 			break;
-		case (int)GameProgress.GAMEPROGRESS_5sec_CD:
+		case (int)GAMESTATE.FREEZE:
 			CurrentObj = Instantiate (prefabFreeze, base.transform, false) as GameObject;
 			break;
-		case (int)GameProgress.GAMEPROGRESS_GLOBAL_FIGHTING:
+		case (int)GAMESTATE.FIGHTING:
 			CurrentObj = Instantiate (prefabFighting, base.transform, false) as GameObject;
 			break;
-		case (int)GameProgress.GAMEPROGRESS_BATTLE_OVER:
+		case (int)GAMESTATE.VALIDATING:
 			break;
-		case (int)GameProgress.GAMEPROGRESS_BATTLE_REWARD:
+		case (int)GAMESTATE.WAIT_REPLAY:
 			break;
-		case (int)GameProgress.GAMEPROGRESS_GAME_OVER:
+		case (int)GAMESTATE.CONFIRMED:
 			// WinTeamID 255 means a tie; any other team that won means defeat for us.
 			if (m_data.WinTeamID == m_data.TeamID) {
 				CurrentObj = Instantiate (prefabVictory, base.transform, false) as GameObject;
@@ -145,7 +145,7 @@ public class BattleState : MonoBehaviour
 		}
 		// Phase overlays are placed at sibling index 2, above the warning overlays at index 1;
 		// game-over screens keep their default order.
-		if (state != (int)GameProgress.GAMEPROGRESS_GAME_OVER && CurrentObj != null)
+		if (state != (int)GAMESTATE.CONFIRMED && CurrentObj != null)
 			CurrentObj.transform.SetSiblingIndex(2);
 		m_curState = state;
 	}

@@ -207,13 +207,13 @@ public class DebugWidget : UnityEngine.MonoBehaviour
 
     private void OnGameStateReady()
     {
-        // The Ready button sets Idle and the Confirmed button sets Ready.
-        m_data.GameProgressStatus = DataManager.GameStatus.Idle;
+        // The Ready button sets READY and the Confirmed button sets CONFIRMED.
+        m_data.GameProgressStatus = GAMESTATE.READY;
     }
 
     private void OnGameStateConfirmed()
     {
-        m_data.GameProgressStatus = DataManager.GameStatus.Ready;
+        m_data.GameProgressStatus = GAMESTATE.CONFIRMED;
     }
 
     // Update is called once per frame

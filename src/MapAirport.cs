@@ -58,7 +58,7 @@ public class MapAirport : UnityEngine.MonoBehaviour
 						strHint = "蓝方神符立柱可激活";
 					}
 					// Status 1 pops a hint once each time it is entered.
-					ThreadPool.MainLoop.SendMessage(ThreadPool.MainLoop.MsgType.MsgPopUpMessage, new object[] { strHint, 0 });
+					ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { strHint, 0 });
                     break;
 
                 case 2:

@@ -60,7 +60,7 @@ public class MapAttackRune : UnityEngine.MonoBehaviour
                 StopScaleAnimation();
                 ShowAttackRune();
                 // The hint pops each time the combined status enters 1.
-                ThreadPool.MainLoop.SendMessage(ThreadPool.MainLoop.MsgType.MsgPopUpMessage, new object[] { "大符可激活", 0 });
+                ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { "大符可激活", 0 });
             }
             else
             {

@@ -29,14 +29,14 @@ public class NetThread : WorkerThread
 		Debug.Log("NetThread Start");
 		MessageLoop loop = ThreadPool.NetLoop;
 
-		loop.RegisterMessage((int)EVENTID.SEND_SOCKET, new Action<byte[]>(OnSendProto));
-		loop.RegisterMessage((int)EVENTID.START_CONNECT, new Action<String, int>(OnStartConnect));
-		loop.RegisterMessage((int)EVENTID.CLOSE_CONNECT, new Action(OnCloseConnect));
+		loop.RegisterMessage((int)MsgID.CMD_SEND_PROTO, new Action<byte[]>(OnSendProto));
+		loop.RegisterMessage((int)MsgID.CMD_START_CONNECT, new Action<String, int>(OnStartConnect));
+		loop.RegisterMessage((int)MsgID.CMD_CLOSE_CONNECT, new Action(OnCloseConnect));
 
-		loop.RegisterMessage((int)EVENTID.START_LISTEN_UDP, new Action(OnStartListenUDP));
-		loop.RegisterMessage((int)EVENTID.STOP_LISTEN_UDP, new Action(OnStopListenUDP));
+		loop.RegisterMessage((int)MsgID.CMD_START_LISTEN_UDP, new Action(OnStartListenUDP));
+		loop.RegisterMessage((int)MsgID.CMD_STOP_LISTEN_UDP, new Action(OnStopListenUDP));
 
-		loop.RegisterMessage((int)EVENTID.CONNECT_RESULT, new Action<IAsyncResult>(OnConnectResult));
+		loop.RegisterMessage((int)MsgID.CMD_NETTHREADCONNECT_RESULT, new Action<IAsyncResult>(OnConnectResult));
 
 		// With no message queued, both sockets are polled. The thread sleeps 10 ms only when
 		// neither had data, so a busy socket is drained without delay.
@@ -61,7 +61,7 @@ public class NetThread : WorkerThread
 					Thread.Sleep(10);
 				}
 			}
-			else if (msg.id == (int)EVENTID.STOP_THREAD)
+			else if (msg.id == (int)MsgID.CMD_QUIT_THREAD)
 			{
 				break;
 			}
@@ -83,7 +83,7 @@ public class NetThread : WorkerThread
 			m_tcpclient.SendTimeout = 50;
 			m_tcpstream = m_tcpclient.GetStream();
 
-			ThreadPool.MainLoop.PostMessage((int)EVENTID.SOCKET_CONNECTED, new object[]{m_tcpclient});
+			ThreadPool.MainLoop.PostMessage((int)MsgID.CMD_CONNECT_SUCCESS, new object[]{m_tcpclient});
 
 			Debug.Log("Tcp Ready");
 		}
@@ -142,7 +142,7 @@ public class NetThread : WorkerThread
 	/// </summary>
 	private void OnConnectCallback(IAsyncResult ar)
 	{
-		m_loop.PostMessage((int)EVENTID.CONNECT_RESULT, new object[]{ar});
+		m_loop.PostMessage((int)MsgID.CMD_NETTHREADCONNECT_RESULT, new object[]{ar});
 	}
 
 	private void OnCloseConnect()
@@ -155,7 +155,7 @@ public class NetThread : WorkerThread
 			m_tcpclient.Close();
 			m_tcpstream = null;
 			m_tcpclient = null;
-			ThreadPool.MainLoop.PostMessage((int)EVENTID.SOCKET_CLOSED, new object[0]);
+			ThreadPool.MainLoop.PostMessage((int)MsgID.CMD_DISCONNECT_SUCCESS, new object[0]);
 		}
 		catch
 		{

@@ -285,6 +285,38 @@ public class LoginResult
 	public const int LOGIN_PERMISSION_DENIED = 2;
 }
 
+/// <summary>
+/// The type nibble of HP_change_event_t. 0 to 4 follow the shares of hp_change_detail.
+/// </summary>
+public class HPChangeType
+{
+	public const int HPCHANGE_ATTACK = 0;
+	public const int HPCHANGE_SPEED_OVER = 1;
+	public const int HPCHANGE_MARKER_OVER = 2;
+	public const int HPCHANGE_POWER_OVER = 3;
+	public const int HPCHANGE_MODULE_OFFLINE = 4;
+	public const int HPCHANGE_LOWHP_UP = 6;
+	public const int HPCHANGE_OUTPOST_UP = 7;
+}
+
+/// <summary>
+/// trigger_event_t.buff_type.
+/// </summary>
+public class TriggerType
+{
+	public const int TRIGGER_ATTACK = 0;
+	public const int TRIGGER_OVER_HEAT = 1;
+	public const int TRIGGER_WEAPON_COOL = 2;
+	public const int TRIGGER_GOLD_COIN = 3;
+	public const int TRIGGER_SHORTCUT = 4;
+	public const int TRIGGER_BUFF = 5;
+	public const int TRIGGER_PILLAR = 6;
+	public const int TRIGGER_COMSUME_TIMES = 7;
+	public const int TRIGGER_BULLET_REMAINING = 8;
+	public const int TRIGGER_ROBOT_RESTART = 9;
+	public const int TRIGGER_ROBOT_REVIVE = 10;
+}
+
 [StructLayout(LayoutKind.Sequential, Pack=1)]
 public struct HP_change_event_t{
 	private byte innerData;

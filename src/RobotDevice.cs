@@ -58,7 +58,7 @@ public class RobotDevice : MonoBehaviour
     /// </summary>
     public void Demo()
     {
-        m_data.RobotType = (int)RobotType.TYPE_INFANTRY;
+        m_data.RobotType = (int)RobotType.INFANTRY;
 
         m_data.robotsModule[m_data.RobotID].strike0 = 0;
         m_data.robotsModule[m_data.RobotID].strike1 = 1;
@@ -73,7 +73,7 @@ public class RobotDevice : MonoBehaviour
     {
         // Every type numbered up to infantry has four strikes and speed detector 0. This relies on
         // the order of RobotType.
-        if(m_data.RobotType <= (int)RobotType.TYPE_INFANTRY)
+        if(m_data.RobotType <= (int)RobotType.INFANTRY)
         {
             if (bState[0] != m_data.robotsModule[m_data.RobotID].strike0)
             {
@@ -147,7 +147,7 @@ public class RobotDevice : MonoBehaviour
 
         // Infantry has a second speed detector but shares imgSpeedDetect0. The image is white when
         // either detector is 0.
-        if (m_data.RobotType == (int)RobotType.TYPE_INFANTRY)
+        if (m_data.RobotType == (int)RobotType.INFANTRY)
         {
 
             // On the frame of a change only the offline case is drawn. The next frame's branches
@@ -173,7 +173,7 @@ public class RobotDevice : MonoBehaviour
         }
 
         // This type has only two strike modules.
-        if(m_data.RobotType == (int)RobotType.TYPE_B_ROBOT_V2)
+        if(m_data.RobotType == (int)RobotType.HERO)
         {
             if (bState[0] != m_data.robotsModule[m_data.RobotID].strike0)
             {
@@ -212,7 +212,7 @@ public class RobotDevice : MonoBehaviour
             bStateChange = false;
             strOffModules.Length = 0; // len set to 0 reuse the buffer
 
-            if (m_data.RobotType == (int)RobotType.TYPE_B_ROBOT_V2)
+            if (m_data.RobotType == (int)RobotType.HERO)
             {
                 for (int i = 0; i < 2; ++i)
                 {
@@ -225,7 +225,7 @@ public class RobotDevice : MonoBehaviour
                 }
             }
 
-            if (m_data.RobotType <= (int)RobotType.TYPE_INFANTRY)
+            if (m_data.RobotType <= (int)RobotType.INFANTRY)
             {
                 for (int i = 0; i < 4; ++i)
                 {
@@ -241,7 +241,7 @@ public class RobotDevice : MonoBehaviour
                 }
             }
 
-            if (m_data.RobotType == (int)RobotType.TYPE_INFANTRY)
+            if (m_data.RobotType == (int)RobotType.INFANTRY)
             {
                 if(bSpeedDetect1 == 0)
                 {

@@ -102,7 +102,7 @@ public class RobotInput : MonoBehaviour
 		{
 			sendMoveTime = 0;			
 			Input_Device_Status data = GetInputStatus();
-			ThreadPool.PortLoop.PostMessage(ThreadMessageType.SEND_INPUT_DATA, data);
+			ThreadPool.PortLoop.PostMessage(MsgID.CMD_SEND_INPUT_STATUS, data);
 		}
 	}
 }

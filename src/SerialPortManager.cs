@@ -37,19 +37,19 @@ public class SerialPortManager
 
 		Debug.Log("SerialPortManager");
 		m_isConnected = false;
-		ThreadPool.MainLoop.RegisterMessage(ThreadMessageType.UPDATE_PORT_STATUS, OnUpdatePortStatus);
+		ThreadPool.MainLoop.RegisterMessage(MsgID.UI_UPDATE_PORT_STATUS, OnUpdatePortStatus);
 	}
 
 	//连接到指定的串口
 	public void OpenPort(string portname)
 	{
 		// Only queues the request; IsConnected changes later, when UPDATE_PORT_STATUS arrives.
-		ThreadPool.PortLoop.PostMessage(ThreadMessageType.OPEN_SERIAL_PORT, portname);
+		ThreadPool.PortLoop.PostMessage(MsgID.CMD_OPEN_SERIAL_PORT, portname);
 	}
 
 	public void ClosePort()
 	{
-		ThreadPool.PortLoop.PostMessage(ThreadMessageType.CLOSE_SERIAL_PORT);
+		ThreadPool.PortLoop.PostMessage(MsgID.CMD_CLOSE_SERIAL_PORT);
 	}
 
 

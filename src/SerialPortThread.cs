@@ -42,10 +42,10 @@ public class SerialPortThread : WorkerThread
     {
         m_protoMgr = ProtoManager.Instance;
 
-        m_loop.RegisterMessage((int)MessageID.MsgConstant.PORT_THREAD_OPEN_PORT, new Action<string>(OnOpenPort));
-        m_loop.RegisterMessage((int)MessageID.MsgConstant.PORT_THREAD_CLOSE_PORT, new Action(OnClosePort));
-        m_loop.RegisterMessage((int)MessageID.MsgConstant.PORT_THREAD_SEND_PACKAGE, new Action<byte[]>(OnSendProto));
-        m_loop.RegisterMessage((int)MessageID.MsgConstant.MODULE_ROBOT_PORT_SEND_INPUT_STATUS, new Action<Input_Device_Status>(OnSendInputStatus));
+        m_loop.RegisterMessage((int)MsgID.CMD_OPEN_SERIAL_PORT, new Action<string>(OnOpenPort));
+        m_loop.RegisterMessage((int)MsgID.CMD_CLOSE_SERIAL_PORT, new Action(OnClosePort));
+        m_loop.RegisterMessage((int)MsgID.CMD_SEND_PORT_PROTO, new Action<byte[]>(OnSendProto));
+        m_loop.RegisterMessage((int)MsgID.CMD_SEND_INPUT_STATUS, new Action<Input_Device_Status>(OnSendInputStatus));
 
         Message msg = null;
 
@@ -64,7 +64,7 @@ public class SerialPortThread : WorkerThread
                     continue;
                 }
 
-                if (msg.id == (uint)MessageID.MsgConstant.THREAD_QUIT)
+                if (msg.id == (uint)MsgID.CMD_QUIT_THREAD)
                 {
                     OnQuitThread();
                     break;
@@ -153,12 +153,12 @@ public class SerialPortThread : WorkerThread
 
             m_curPort.Open();
 
-            ThreadPool.MainLoop.PostMessage((int)MessageID.MsgConstant.MODULE_ROBOT_PORT, new object[] { "Connected : " + portname });
+            ThreadPool.MainLoop.PostMessage((int)MsgID.UI_UPDATE_PORT_STATUS, new object[] { "Connected : " + portname });
         }
         catch(Exception e)
         {
             Debug.Log(e.Message);
-            ThreadPool.MainLoop.PostMessage((int)MessageID.MsgConstant.MODULE_ROBOT_PORT, new object[] { "OpenFailed : " + portname });
+            ThreadPool.MainLoop.PostMessage((int)MsgID.UI_UPDATE_PORT_STATUS, new object[] { "OpenFailed : " + portname });
         }
     }
 
@@ -170,7 +170,7 @@ public class SerialPortThread : WorkerThread
     {
         if(m_curPort == null)
         {
-            ThreadPool.MainLoop.PostMessage((int)MessageID.MsgConstant.MODULE_ROBOT_PORT, new object[] { "Disconnected : " + "Exception" });
+            ThreadPool.MainLoop.PostMessage((int)MsgID.UI_UPDATE_PORT_STATUS, new object[] { "Disconnected : " + "Exception" });
             return;
         }
 
@@ -196,7 +196,7 @@ public class SerialPortThread : WorkerThread
 
         m_curPort = null;
 
-        ThreadPool.MainLoop.PostMessage((int)MessageID.MsgConstant.MODULE_ROBOT_PORT, new object[] { "Disconnected : " + portname });
+        ThreadPool.MainLoop.PostMessage((int)MsgID.UI_UPDATE_PORT_STATUS, new object[] { "Disconnected : " + portname });
     }
 
     public void OnCheckDeviceNodes()
@@ -244,7 +244,7 @@ public class SerialPortThread : WorkerThread
 
         //Body
         Data_Body_Prefix body = new Data_Body_Prefix();
-        body.cmd_id = (ushort)Proto_CmdID.EVT_MODULE_DEVICE_STATUS;
+        body.cmd_id = (ushort)MsgID.CONTROL_PC_ROBOT;
         // The sequence number is always 0 for this frame.
         body.sequence_number = 0;
         byte[] bodyArray = NetManager.Instance.StructToBytes(body);

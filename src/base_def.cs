@@ -10,6 +10,7 @@ public enum ROBOTEVENT_SUBEVENT : int
     HP_CHANGED = 19,
     WEAPON_FIRE = 4608,
     STUDENT_CUSTOM = 6144,
+    START_LOCATE = 20,
 }
 
 /// <summary>
@@ -49,6 +50,17 @@ public enum RobotType : int
     /// 6-byte header: receiver, sender, cmd_type, data_length. Moving a field breaks every peer
     /// that parses it.
     /// </summary>
+    /// <summary>
+    /// Serial frame header; crc8 is the CRC-8 of the three bytes before it.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public struct CommonHeader_V1
+    {
+        public byte hdr_flag;
+        public byte length;
+        public byte protocol_version;
+        public byte crc8;
+    }
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct common_package_t
     {
@@ -78,6 +90,12 @@ public enum RobotType : int
     /// removing them changes the size of every struct that embeds this one.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public struct Data_Body_Prefix
+    {
+        public ushort cmd_id;
+        public ushort sequence_number;
+    }
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct gps_data_t
     {
         public float x;
@@ -98,6 +116,15 @@ public enum RobotType : int
         public float byoverpower;
         public float bymoduleoffline;
         public float bypunish;
+    }
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public struct Input_Device_Status
+    {
+        public short mouse_x;
+        public short mouse_y;
+        public byte left_button_down;
+        public byte right_button_down;
+        public ushort keyboard_value;
     }
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct island_peri_t
