@@ -59,6 +59,11 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return this; } }
 
+		/// <summary>
+		/// The first active object with that name or whose path ends with "/" and that name.
+		/// </summary>
+		public static GameObject Find(string name) { return Player.FindActive(name); }
+
 		public bool activeSelf { get { return m_active; } }
 
 		public bool activeInHierarchy

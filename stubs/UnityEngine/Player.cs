@@ -411,7 +411,7 @@ namespace UnityEngine
 			}
 		}
 
-		static GameObject FindActive(string name)
+		internal static GameObject FindActive(string name)
 		{
 			foreach (GameObject go in All())
 				if (go.activeInHierarchy && (go.name == name || PathOf(go).EndsWith("/" + name)))
@@ -447,8 +447,7 @@ namespace UnityEngine
 				sb.Append(PathOf(go)).Append(':');
 				if (text != null)
 					sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
-				Graphic g = img != null ? (Graphic)img : raw;
-				if (g != null)
+				Graphic g = text != null ? text : img != null ? (Graphic)img : raw;
 					sb.AppendFormat(" color=({0},{1},{2},{3})", F(g.color.r), F(g.color.g), F(g.color.b), F(g.color.a));
 				if (img != null)
 					sb.Append(" fill=").Append(F(img.fillAmount)).Append(" sprite=").Append(img.sprite != null ? img.sprite.name : "none");

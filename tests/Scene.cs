@@ -1,0 +1,139 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Builds the client's scene once per test run with the start's own builder, in a working directory
+/// of its own.
+/// </summary>
+public class SceneFixture
+{
+	public static string Dir;
+
+	public SceneFixture()
+	{
+		Dir = Path.Combine(Path.GetTempPath(), "client-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Dir);
+		Directory.SetCurrentDirectory(Dir);
+		Environment.SetEnvironmentVariable("WEBCAM_DEVICES", "USB Capture;Front Cam");
+		Player.RegisterScene(ClientScene.Name, ClientScene.Build);
+		Player.LoadScene(ClientScene.Name);
+		Scene.Run(0.5f);
+	}
+}
+
+[CollectionDefinition("Scene")]
+public class SceneCollection : ICollectionFixture<SceneFixture> {}
+
+public static class Scene
+{
+	public const float Dt = 1 / 30f;
+
+	public static void Run(float seconds)
+	{
+		for (float t = 0; t < seconds; t += Dt)
+			Player.Frame(Dt);
+	}
+
+	/// <summary>
+	/// Each command is applied, then one frame runs.
+	/// </summary>
+	public static void Do(params string[] commands)
+	{
+		foreach (string c in commands)
+		{
+			Player.Execute(c);
+			Player.Frame(Dt);
+		}
+	}
+
+	/// <summary>
+	/// Runs frames in real time until the condition holds; false after the timeout.
+	/// </summary>
+	public static bool WaitFor(Func<bool> condition, double seconds = 5)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!condition())
+		{
+			if (clock.Elapsed.TotalSeconds > seconds)
+				return false;
+			Player.Frame(Dt);
+			Thread.Sleep(10);
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// The screen's lines whose path ends with the suffix, without the path.
+	/// </summary>
+	public static string[] Lines(string suffix)
+	{
+		return Player.Show().Split('\n')
+			.Where(l => l.Contains(": ") && l.Substring(0, l.IndexOf(": ")).EndsWith(suffix))
+			.Select(l => l.Substring(l.IndexOf(": ") + 2)).ToArray();
+	}
+
+	public static string Line(string suffix)
+	{
+		return Lines(suffix).FirstOrDefault();
+	}
+
+	/// <summary>
+	/// The text of the first line whose path ends with the suffix.
+	/// </summary>
+	public static string Text(string suffix)
+	{
+		string line = Line(suffix);
+		return line == null ? null : line.Substring(1, line.IndexOf("\" color=") - 1);
+	}
+
+	public static float Alpha(string suffix)
+	{
+		string line = Line(suffix);
+		string color = line.Substring(line.IndexOf("color=(") + 7);
+		return float.Parse(color.Substring(0, color.IndexOf(')')).Split(',')[3], System.Globalization.CultureInfo.InvariantCulture);
+	}
+}
+
+/// <summary>
+/// Runs the start as its users do, in a directory and a session of its own, with the given lines
+/// on its standard input.
+/// </summary>
+public static class Client
+{
+	public static string StartDll { get { return Path.Combine(AppContext.BaseDirectory, "Start.dll"); } }
+
+	public static Process Start(string dir, string arguments = "")
+	{
+		ProcessStartInfo info = new ProcessStartInfo("setsid", "-w dotnet " + StartDll + arguments);
+		info.WorkingDirectory = dir;
+		info.RedirectStandardInput = true;
+		info.RedirectStandardOutput = true;
+		info.RedirectStandardError = true;
+		info.Environment["WEBCAM_DEVICES"] = "";
+		return Process.Start(info);
+	}
+
+	public static int Run(string dir, string input, out string output)
+	{
+		Process p = Start(dir);
+		p.StandardInput.Write(input);
+		p.StandardInput.Close();
+		var err = p.StandardError.ReadToEndAsync();
+		output = p.StandardOutput.ReadToEnd();
+		Assert.True(p.WaitForExit(30000));
+		output += err.Result;
+		return p.ExitCode;
+	}
+
+	public static string NewDir()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "client-run-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+}
