@@ -112,7 +112,9 @@ public class LoginManager : MonoBehaviour
     {
         m_robotID = robotID;
         m_robotName = robotName;
-        NetManager.Instance.Connect("192.168.1.2", 5555);
+        // LOGIN_IP_ADDR in the environment points the client at another host.
+        string ip = Environment.GetEnvironmentVariable("LOGIN_IP_ADDR") ?? DataManager.LOGIN_IP_ADDR;
+        NetManager.Instance.Connect(ip, DataManager.LOGIN_PORT);
     }
 
     void OnConnectSuccess(TcpClient client)

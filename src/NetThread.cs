@@ -100,7 +100,8 @@ public class NetThread : WorkerThread
 	{
 		try
 		{
-			// Ignores a second connect request while one is pending or already connected.
+			// Ignores a second connect request while one is pending. An open connection is closed
+			// first, so that the new request goes out on a connection of its own.
 			if (m_bConnecting == true)
 			{
 				return;
@@ -108,7 +109,7 @@ public class NetThread : WorkerThread
 
 			if (m_tcpclient != null && m_tcpclient.Connected == true)
 			{
-				return;
+				OnCloseConnect();
 			}
 
 			m_tcpclient = new TcpClient();

@@ -100,6 +100,7 @@ public class EngineTests
 	{
 		Scene.Do("keydown Keypad0");
 		Scene.Run(0.1f);
+		m_data.RobotID = 0;
 		m_data.MaxHP = 1500;
 		m_data.NowHP = 1450;
 		Scene.Do("click btnAddBlood");

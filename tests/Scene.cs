@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -20,10 +21,41 @@ public class SceneFixture
 		Directory.CreateDirectory(Dir);
 		Directory.SetCurrentDirectory(Dir);
 		Environment.SetEnvironmentVariable("WEBCAM_DEVICES", "USB Capture;Front Cam");
+		Environment.SetEnvironmentVariable("LOGIN_IP_ADDR", "127.0.0.1");
+		Console.SetOut(TextWriter.Synchronized(new Log(Console.Out)));
 		Player.RegisterScene(ClientScene.Name, ClientScene.Build);
 		Player.LoadScene(ClientScene.Name);
 		Scene.Run(0.5f);
 	}
+}
+
+/// <summary>
+/// What the client in this process writes to its standard output, kept for the tests to read.
+/// </summary>
+public class Log : TextWriter
+{
+	static StringBuilder m_text = new StringBuilder();
+	TextWriter m_out;
+
+	public Log(TextWriter output) { m_out = output; }
+
+	public override Encoding Encoding { get { return Encoding.UTF8; } }
+
+	public override void Write(char value)
+	{
+		lock (m_text)
+			m_text.Append(value);
+		m_out.Write(value);
+	}
+
+	public override void Write(string value)
+	{
+		lock (m_text)
+			m_text.Append(value);
+		m_out.Write(value);
+	}
+
+	public static string Text { get { lock (m_text) return m_text.ToString(); } }
 }
 
 [CollectionDefinition("Scene")]
@@ -57,14 +89,35 @@ public static class Scene
 	public static bool WaitFor(Func<bool> condition, double seconds = 5)
 	{
 		Stopwatch clock = Stopwatch.StartNew();
+		double last = 0;
 		while (!condition())
 		{
-			if (clock.Elapsed.TotalSeconds > seconds)
+			double now = clock.Elapsed.TotalSeconds;
+			if (now > seconds)
 				return false;
-			Player.Frame(Dt);
-			Thread.Sleep(10);
+			Player.Frame((float)(now - last));
+			last = now;
+			Thread.Sleep(15);
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// Runs frames in real time for that long.
+	/// </summary>
+	public static void Wait(double seconds)
+	{
+		WaitFor(() => false, seconds);
+	}
+
+	/// <summary>
+	/// Opens or closes the module panel with F1.
+	/// </summary>
+	public static void Modules(bool open)
+	{
+		if ((GameObject.Find("SetModulePanel") != null) != open)
+			Do("keydown F1", "keyup F1");
+		Run(0.1f);
 	}
 
 	/// <summary>
