@@ -93,6 +93,17 @@ public static class ClientScene
 		return t;
 	}
 
+	/// <summary>
+	/// A marker's activating animation, which leaves its colour alone.
+	/// </summary>
+	static MovingTransition Nudge()
+	{
+		MovingTransition t = new MovingTransition();
+		t.duration = 0.5f;
+		t.endPoint = new Vector2(0, 3);
+		return t;
+	}
+
 	static GameObject Prefab(string name, string sprite = null)
 	{
 		return sprite == null ? Obj(m_prefabs, name) : Img(m_prefabs, name, sprite).gameObject;
@@ -268,8 +279,8 @@ public static class ClientScene
 		players.spRedTextFrame = Art("RedTextFrame");
 		players.spBlueTextFrame = Art("BlueTextFrame");
 		players.spDeadTextFrame = Art("DeadTextFrame");
-		MapPlayer mapPlayer = Prefab("MapPlayer").AddComponent<MapPlayer>();
-		mapPlayer.m_imgIcon = Img(mapPlayer.transform, "imgIcon");
+		MapPlayer mapPlayer = Prefab("MapPlayer", "RedPlayer").AddComponent<MapPlayer>();
+		mapPlayer.m_imgIcon = mapPlayer.GetComponent<Image>();
 		mapPlayer.m_imgTextFrame = Img(mapPlayer.transform, "imgTextFrame");
 		mapPlayer.m_textID = Txt(mapPlayer.m_imgTextFrame.transform, "textID");
 		players.prefabPlayer = mapPlayer.gameObject;
@@ -283,7 +294,7 @@ public static class ClientScene
 		{
 			Image img = Img(pillars.transform, "MapPillar" + i, "PillarGreen");
 			img.gameObject.AddComponent<MapPillar>().pillarID = i;
-			Trans(img.gameObject, Fade(0.5f, false));
+			Trans(img.gameObject, Nudge());
 		}
 		for (int i = 0; i < 2; ++i)
 		{
@@ -293,7 +304,7 @@ public static class ClientScene
 			airport.colorClear = Color.clear;
 			airport.colorWait = new Color(1, 1, 0);
 			airport.colorActive = Color.green;
-			Trans(img.gameObject, Fade(0.5f, false));
+			Trans(img.gameObject, Nudge());
 		}
 		MapAttackRune rune = Obj(mt, "MapAttackRune").AddComponent<MapAttackRune>();
 		rune.imgFrame = Img(rune.transform, "imgFrame", "RuneFrame");

@@ -366,7 +366,8 @@ public class BattlePanel : MonoBehaviour
 			break;
 		case (int)GAMESTATE.CONFIRMED:
 			m_data.PrepareCountDownTime = 0;
-			m_data.WinTeamID = pkgStatus.winner_team;
+			// winner_team is a nibble, so a tie sent as 255 arrives as 0x0F; it is read back as 255.
+			m_data.WinTeamID = (byte)(pkgStatus.winner_team == 0x0F ? 255 : pkgStatus.winner_team);
 			m_data.GameOverReason = pkgStatus.criterion;
 			break;
 		}

@@ -84,7 +84,8 @@ public static class Scene
 	}
 
 	/// <summary>
-	/// Runs frames in real time until the condition holds; false after the timeout.
+	/// Runs frames in real time until the condition holds, then a few more for the objects that it
+	/// brought up to start; false after the timeout.
 	/// </summary>
 	public static bool WaitFor(Func<bool> condition, double seconds = 5)
 	{
@@ -99,6 +100,7 @@ public static class Scene
 			last = now;
 			Thread.Sleep(15);
 		}
+		Run(0.1f);
 		return true;
 	}
 
@@ -140,8 +142,12 @@ public static class Scene
 	/// </summary>
 	public static string Text(string suffix)
 	{
-		string line = Line(suffix);
-		return line == null ? null : line.Substring(1, line.IndexOf("\" color=") - 1);
+		return Texts(suffix).FirstOrDefault();
+	}
+
+	public static string[] Texts(string suffix)
+	{
+		return Lines(suffix).Select(l => l.Substring(1, l.IndexOf("\" color=") - 1)).ToArray();
 	}
 
 	public static float Alpha(string suffix)
