@@ -11,29 +11,12 @@ public class LoginTests
 {
 	DataManager m_data = DataManager.Instance;
 
-	/// <summary>
-	/// Logs the scene's client in through the module panel: dropdown index, name, Login.
-	/// </summary>
-	public static void LoginAs(int index, string name)
-	{
-		Scene.Modules(true);
-		Scene.Do("select dropRobotID " + index, "type inputRobotName " + name, "click btnLogin");
-		Assert.True(Scene.WaitFor(() => DataManager.Instance.LoginStatus == 1));
-	}
-
-	public static void Logout()
-	{
-		Scene.Do("click btnLogin");
-		Assert.True(Scene.WaitFor(() => DataManager.Instance.LoginStatus == 0));
-		Scene.Modules(false);
-	}
-
 	[Fact]
 	public void LoginAndLogout()
 	{
 		using (Referee referee = new Referee())
 		{
-			LoginAs(2, "alice");
+			Scene.LoginAs(2, "alice");
 			Assert.True(referee.WaitFor("login id=3 name=alice result=0"));
 			Assert.Contains("Login : Success", Log.Text);
 			Scene.Run(0.1f);
@@ -62,13 +45,13 @@ public class LoginTests
 		{
 			Scene.Wait(1.5);
 			Assert.DoesNotContain("cmd=11", referee.Output);
-			LoginAs(6, "blue");
+			Scene.LoginAs(6, "blue");
 			int before = referee.Output.Split("cmd=11").Length;
 			Scene.Wait(3);
 			int beats = referee.Output.Split("cmd=11 sender=6 length=0").Length - before;
 			Assert.InRange(beats, 2, 4);
 			Assert.Contains("color=(0.2,0.4,1,1)", Scene.Line("HPSlider/imgNowHP"));
-			Logout();
+			Scene.Logout();
 		}
 	}
 
@@ -77,7 +60,7 @@ public class LoginTests
 	{
 		using (Referee referee = new Referee())
 		{
-			LoginAs(2, "alice");
+			Scene.LoginAs(2, "alice");
 			string output;
 			Client.Run(Client.NewDir(), "wait 1\nkeydown F1\nkeyup F1\nwait 0.3\nselect dropRobotID 2\nclick btnLogin\nwait 1.5\n"
 				+ "select dropRobotID 3\nclick btnLogin\nwait 1.5\nquit\n", out output);
@@ -99,7 +82,7 @@ public class LoginTests
 				stream.ReadExactly(reply);
 				Assert.Equal(2u, ((pkg_login_reply_t)NetManager.Instance.BytesToStruct(reply, 6, typeof(pkg_login_reply_t))).result);
 			}
-			Logout();
+			Scene.Logout();
 		}
 	}
 
@@ -122,7 +105,7 @@ public class LoginTests
 	{
 		using (Referee referee = new Referee())
 		{
-			LoginAs(2, "alice");
+			Scene.LoginAs(2, "alice");
 			referee.Send("close");
 			Assert.True(Scene.WaitFor(() => m_data.LoginStatus == 0, 5));
 			Assert.Contains("Disconnect Server", Log.Text);
@@ -144,7 +127,7 @@ public class LoginTests
 	{
 		using (Referee referee = new Referee())
 		{
-			LoginAs(2, "alice");
+			Scene.LoginAs(2, "alice");
 			Scene.Wait(0.5);
 			referee.Send("multicast 4 " + GameInfo(7, 9));
 			Assert.True(Scene.WaitFor(() => m_data.ScoreRed == 7));
@@ -171,7 +154,7 @@ public class LoginTests
 
 			Scene.Do("click btnStartListen");
 			Scene.Wait(0.5);
-			Logout();
+			Scene.Logout();
 			Scene.Wait(0.5);
 			referee.Send("multicast 4 " + GameInfo(8, 8));
 			Assert.False(Scene.WaitFor(() => m_data.ScoreRed == 8, 1));

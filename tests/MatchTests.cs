@@ -16,7 +16,7 @@ public class MatchTests : IDisposable
 
 	public MatchTests()
 	{
-		LoginTests.LoginAs(2, "alice");
+		Scene.LoginAs(2, "alice");
 		Scene.Wait(0.3);
 	}
 
@@ -24,7 +24,7 @@ public class MatchTests : IDisposable
 	{
 		m_data.GameProgressStatus = GAMESTATE.READY;
 		Scene.Run(0.1f);
-		LoginTests.Logout();
+		Scene.Logout();
 		m_referee.Dispose();
 	}
 

@@ -123,6 +123,23 @@ public static class Scene
 	}
 
 	/// <summary>
+	/// Logs the scene's client in through the module panel: dropdown index, name, Login.
+	/// </summary>
+	public static void LoginAs(int index, string name)
+	{
+		Modules(true);
+		Do("select dropRobotID " + index, "type inputRobotName " + name, "click btnLogin");
+		Assert.True(WaitFor(() => DataManager.Instance.LoginStatus == 1));
+	}
+
+	public static void Logout()
+	{
+		Do("click btnLogin");
+		Assert.True(WaitFor(() => DataManager.Instance.LoginStatus == 0));
+		Modules(false);
+	}
+
+	/// <summary>
 	/// The screen's lines whose path ends with the suffix, without the path.
 	/// </summary>
 	public static string[] Lines(string suffix)

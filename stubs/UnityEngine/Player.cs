@@ -311,7 +311,7 @@ namespace UnityEngine
 				bool engine = IsEngine(t) || !(source is Object);
 				foreach (FieldInfo f in t.GetFields(Members))
 				{
-					if (f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType))
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType))
 						continue;
 					if (!engine && (!f.IsPublic || !IsSerialized(f.FieldType)))
 						continue;
