@@ -208,7 +208,8 @@ public class EngineTests
 		Client.Run(Client.NewDir(), "wait 0.5\nclick btnHUDShow\nwait 1\nclick btnLoadScene\nwait 0.5\nshow\nquit\n", out output);
 		string screen = output.Substring(output.LastIndexOf("Canvas/VideoPanel"));
 		Assert.Contains("HUDView/HUDTitle: color=(1,1,1,0)", screen);
-		Assert.Equal(2, output.Split('\n').Count(l => l == "SerialPortManager") + 1);
+		// The first scene's GameManager is kept with the TimerManager beside it, so two are destroyed.
+		Assert.Equal(2, output.Split('\n').Count(l => l == "GameManager OnDestroy"));
 	}
 
 	[Fact]
