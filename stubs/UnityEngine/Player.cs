@@ -541,8 +541,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Runs frames in real time, about 60 a second, taking one command a line from standard input
-		/// at the next frame; "wait SECONDS" holds back the commands after it.
+		/// Runs frames in real time, about 60 a second, taking one command a line from standard input,
+		/// one a frame; "wait SECONDS" holds back the commands after it.
 		/// </summary>
 		public static void Run()
 		{
@@ -562,7 +562,7 @@ namespace UnityEngine
 			{
 				double now = clock.Elapsed.TotalSeconds;
 				string line;
-				while (now >= notBefore && commands.TryDequeue(out line))
+				if (now >= notBefore && commands.TryDequeue(out line))
 				{
 					string[] w = line.Trim().Split(' ');
 					if (w[0] == "wait" && w.Length > 1)
