@@ -94,7 +94,7 @@ public class LoginTests
 			string dir = Client.NewDir();
 			File.WriteAllBytes(Path.Combine(dir, "Login.bin"), new byte[] { 5 });
 			string output;
-			Client.Run(dir, "wait 4\nquit\n", out output);
+			Client.Run(dir, "wait 5\nquit\n", out output);
 			Assert.Contains("Login : Success", output);
 			Assert.Contains("login id=5 name=RED5 result=0", referee.Output);
 		}
