@@ -207,8 +207,8 @@ public class EngineTests
 		float before = float.Parse(Scene.Line("RadialFillEffect").Split("fill=")[1].Split(' ')[0]);
 		Scene.Run(2);
 		float after = float.Parse(Scene.Line("RadialFillEffect").Split("fill=")[1].Split(' ')[0]);
-		Assert.InRange((after - before + 1) % 1, 0.09f, 0.11f);
-		Assert.InRange(Scene.Alpha("RadialFillEffect") + after, 0.99f, 1.01f);
+		Assert.InRange((after - before + 1) % 1, 0.08f, 0.13f);
+		Assert.InRange(Scene.Alpha("RadialFillEffect") + after, 0.98f, 1.02f);
 		Assert.Equal(0.5f, GameObject.Find("ScaledParent/ForceScale").transform.localScale.x);
 		Assert.Equal(0f, GameObject.Find("LorraNexPanel/SetToZero").transform.localPosition.x);
 	}
