@@ -183,20 +183,14 @@ public static class Client
 {
 	public static string StartDll { get { return Path.Combine(AppContext.BaseDirectory, "Start.dll"); } }
 
-	public static Process Start(string dir, string arguments = "")
+	public static int Run(string dir, string input, out string output)
 	{
-		ProcessStartInfo info = new ProcessStartInfo("setsid", "-w dotnet " + StartDll + arguments);
+		ProcessStartInfo info = new ProcessStartInfo("setsid", "-w dotnet " + StartDll);
 		info.WorkingDirectory = dir;
 		info.RedirectStandardInput = true;
 		info.RedirectStandardOutput = true;
 		info.RedirectStandardError = true;
-		info.Environment["WEBCAM_DEVICES"] = "";
-		return Process.Start(info);
-	}
-
-	public static int Run(string dir, string input, out string output)
-	{
-		Process p = Start(dir);
+		Process p = Process.Start(info);
 		p.StandardInput.Write(input);
 		p.StandardInput.Close();
 		var err = p.StandardError.ReadToEndAsync();

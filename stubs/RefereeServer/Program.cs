@@ -26,6 +26,7 @@ public static class Program
 	static List<Connection> m_connections = new List<Connection>();
 	static int m_heartbeats;
 
+	// NetManager has the same two conversions, but its Instance starts the client's threads.
 	static byte[] StructToBytes(object obj)
 	{
 		int size = Marshal.SizeOf(obj);
