@@ -162,7 +162,7 @@ public class BattlePanel : MonoBehaviour
         package.cmd_type = 11;
         package.data_length = 0;
         byte[] bypackage = NetManager.Instance.StructToBytes(package);
-        NetLoop.SendMessage ((int)MsgID.CMD_SEND_PROTO, bypackage);
+        NetLoop.PostMessage ((int)MsgID.CMD_SEND_PROTO, bypackage);
     }
 	
 	private void OnChatMessage(byte[] package)

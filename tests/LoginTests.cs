@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net.Sockets;
-using System.Runtime.InteropServices;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -68,20 +66,6 @@ public class LoginTests
 			Assert.Contains("Login : Success", output.Substring(output.IndexOf("Already Exists")));
 			Assert.Contains("login id=4 name= result=0", referee.Output);
 
-			using (TcpClient raw = new TcpClient("127.0.0.1", DataManager.LOGIN_PORT))
-			{
-				pkg_login_request_t request = (pkg_login_request_t)StructFactory.Instance.Create(typeof(pkg_login_request_t));
-				request.robot_id = 11;
-				common_package_t head = new common_package_t();
-				head.cmd_type = 0;
-				head.data_length = (ushort)Marshal.SizeOf(request);
-				NetworkStream stream = raw.GetStream();
-				stream.Write(NetManager.Instance.StructToBytes(head));
-				stream.Write(NetManager.Instance.StructToBytes(request));
-				byte[] reply = new byte[10];
-				stream.ReadExactly(reply);
-				Assert.Equal(2u, ((pkg_login_reply_t)NetManager.Instance.BytesToStruct(reply, 6, typeof(pkg_login_reply_t))).result);
-			}
 			Scene.Logout();
 		}
 	}

@@ -576,7 +576,7 @@ namespace UnityEngine
 				last = now;
 				double rest = 1.0 / 60 - (clock.Elapsed.TotalSeconds - now);
 				if (rest > 0)
-					Thread.Sleep(TimeSpan.FromSeconds(rest));
+					Thread.Sleep((int)Math.Ceiling(rest * 1000));
 			}
 		}
 	}
