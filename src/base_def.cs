@@ -47,10 +47,6 @@ public enum RobotType : int
         public byte cmd;
     }
     /// <summary>
-    /// 6-byte header: receiver, sender, cmd_type, data_length. Moving a field breaks every peer
-    /// that parses it.
-    /// </summary>
-    /// <summary>
     /// Serial frame header; crc8 is the CRC-8 of the three bytes before it.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
@@ -61,6 +57,10 @@ public enum RobotType : int
         public byte protocol_version;
         public byte crc8;
     }
+    /// <summary>
+    /// 6-byte header: receiver, sender, cmd_type, data_length. Moving a field breaks every peer
+    /// that parses it.
+    /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct common_package_t
     {
@@ -85,16 +85,16 @@ public enum RobotType : int
         public ushort cmd_id;
         public byte crc8;
     }
-    /// <summary>
-    /// 20 bytes: four floats, then four single bytes. The two rsv bytes keep the total at 20, so
-    /// removing them changes the size of every struct that embeds this one.
-    /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct Data_Body_Prefix
     {
         public ushort cmd_id;
         public ushort sequence_number;
     }
+    /// <summary>
+    /// 20 bytes: four floats, then four single bytes. The two rsv bytes keep the total at 20, so
+    /// removing them changes the size of every struct that embeds this one.
+    /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct gps_data_t
     {
