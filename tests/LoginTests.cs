@@ -60,7 +60,7 @@ public class LoginTests
 		{
 			Scene.LoginAs(2, "alice");
 			string output;
-			Client.Run(Client.NewDir(), "wait 1\nkeydown F1\nkeyup F1\nwait 0.3\nselect dropRobotID 2\nclick btnLogin\nwait 1.5\n"
+			Client.Run(Client.NewDir(), "wait 1\nkeydown F1\nkeyup F1\nwait 0.3\nselect dropRobotID 2\nclick btnLogin\nwait 0.5\n"
 				+ "select dropRobotID 3\nclick btnLogin\nwait 1.5\nquit\n", out output);
 			Assert.Contains("Login : Failed With Already Exists", output);
 			Assert.Contains("Login : Success", output.Substring(output.IndexOf("Already Exists")));
