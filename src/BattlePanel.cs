@@ -52,8 +52,20 @@ public class BattlePanel : MonoBehaviour
 		MainLoop.RegisterMessage((int)MsgID.NET_CMD_BUFF_INFO, OnTriggerEvent);
 	}
 
+	// The main loop outlives the scene, so the handlers go with the panel.
 	void OnDestroy()
 	{
+		MainLoop.RemoveMessage((int)MsgID.NET_CMD_CHAT_MSG, OnChatMessage);
+		MainLoop.RemoveMessage((int)MsgID.NET_CMD_ROBOT_STATUS, OnRobotStatus);
+		MainLoop.RemoveMessage((int)MsgID.NET_CMD_ROBOT_EVENT, OnRobotEvent);
+		MainLoop.RemoveMessage((int)MsgID.NET_CMD_GAME_STATUS, OnGameStatus);
+		MainLoop.RemoveMessage((int)MsgID.NET_CMD_SERVER_CTRL, OnServerCtrl);
+		MainLoop.RemoveMessage((int)MsgID.NET_CMD_ENVIRONMENT_STATUS, OnEnvironmentStatus);
+		MainLoop.RemoveMessage((int)MsgID.NET_CMD_SERVER_WARNING, OnServerWarning);
+		MainLoop.RemoveMessage((int)MsgID.NET_CMD_TEAM_INFO, OnTeamInfo);
+		MainLoop.RemoveMessage((int)MsgID.NET_CMD_CLIENT_CFG, OnClientCfg);
+		MainLoop.RemoveMessage((int)MsgID.NET_CMD_HPCHANGE_INFO, OnHPChangeInfo);
+		MainLoop.RemoveMessage((int)MsgID.NET_CMD_BUFF_INFO, OnTriggerEvent);
 	}
 
 	// Update is called once per frame

@@ -92,11 +92,11 @@ public class BuffWidget : MonoBehaviour
 
     /// <summary>
     /// Checks every 0.2 s, so removal can land up to about 0.2 s after maxTime. Re-adding the buff
-    /// resets ExistTime, which extends the same countdown.
+    /// resets ExistTime, which extends the same countdown. It ends once the icon leaves the list.
     /// </summary>
     private System.Collections.IEnumerator BuffTimeDown(BuffShow buff, float maxTime)
     {
-        while (true)
+        do
         {
             if (buff.ExistTime >= maxTime)
             {
@@ -105,6 +105,7 @@ public class BuffWidget : MonoBehaviour
             }
 			yield return new WaitForSeconds(0.2f);
         }
+        while (listBuff.Contains(buff));
     }
 
     /// <summary>

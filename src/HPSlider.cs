@@ -20,9 +20,10 @@ public class HPSlider : UnityEngine.MonoBehaviour
     //记录当前值
     private int m_maxHP = 5000;
     /// <summary>
-    /// These seed values differ from real data, so the first frame always refreshes the texts.
+    /// These seed values differ from real data, so the first frame always refreshes the texts. The
+    /// HP seed is below any real HP, so that refresh plays no drop.
     /// </summary>
-    private int m_nowHP = 3200;
+    private int m_nowHP = -1;
 
     private void Start()
     {
@@ -31,14 +32,17 @@ public class HPSlider : UnityEngine.MonoBehaviour
 
     private void Update()
     {
+        bool bMaxChanged = false;
         if (m_data.MaxHP != m_maxHP)
         {
             m_maxHP = m_data.MaxHP;
             // D4 pads with zeros, so 800 shows as "0800".
             textMaxHP.text = "    /" + m_maxHP.ToString("D4");
+            bMaxChanged = true;
         }
 
-        if (m_nowHP != m_data.NowHP)
+        // A new MaxHP refreshes the fill even when HP stays the same.
+        if (m_nowHP != m_data.NowHP || bMaxChanged)
         {
             int oldHP = m_nowHP;
             m_nowHP = m_data.NowHP;

@@ -65,6 +65,13 @@ public class LoginManager : MonoBehaviour
         ThreadPool.MainLoop.RegisterMessage(106, new Action<TcpClient>(OnConnectSuccess));
     }
 
+    // The main loop outlives the scene, so the handlers go with the manager.
+    void OnDestroy()
+    {
+        ThreadPool.MainLoop.RemoveMessage(0, new Action<byte[]>(OnLoginSuccess));
+        ThreadPool.MainLoop.RemoveMessage(106, new Action<TcpClient>(OnConnectSuccess));
+    }
+
     // Update is called once per frame
     void Update()
     {

@@ -31,9 +31,13 @@ public class LoginWidget : MonoBehaviour
         else
         {
             FileStream fs = File.Open("./Login.bin", FileMode.OpenOrCreate);
-            // An empty file returns -1 here, which makes the index -2 below and throws.
+            // An empty file returns -1 here. It, 0 and IDs past the last option select option 0.
             int id = fs.ReadByte();
             fs.Close();
+            if (id < 1 || id > dropRobotID.options.Count)
+            {
+                id = 1;
+            }
 
             // ID 3 selects option 2.
             dropRobotID.value = id - 1;

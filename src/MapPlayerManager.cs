@@ -31,14 +31,6 @@ public class MapPlayerManager : MonoBehaviour
 
     private static MapPlayerManager instance = null;
     public static MapPlayerManager Instance { get { return instance; } }
-    /// <summary>
-    /// A constructor is used here, so Instance is set when Unity creates the component, before
-    /// Awake runs.
-    /// </summary>
-    MapPlayerManager()
-    {
-        instance = this;
-    }
 
     public bool WarningSignal
     {
@@ -56,17 +48,20 @@ public class MapPlayerManager : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
+        // Set in Awake, which runs for the scene's live component alone, before any Start reads it.
+        instance = this;
         m_WarningSignal = false;
         m_SpiritEnable = true;
         m_DestroyTime = 0;
+        // Size 11 lets robot IDs 1-10 index the array directly; slot 0 is never used. It exists
+        // before any Start, as BattleState's Start already hides or shows the icons.
+        players = new GameObject[11];
     }
 
     void Start()
     {
         m_data = DataManager.Instance;
         m_robotsHP = m_data.RobotsHP;
-        // Size 11 lets robot IDs 1-10 index the array directly; slot 0 is never used.
-        players = new GameObject[11];
     }
 
     void DemoInStart()

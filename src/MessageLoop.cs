@@ -59,6 +59,21 @@ public class MessageLoop
 	}
 
 	/// <summary>
+	/// Removes one handler of the id and leaves the others registered with it.
+	/// </summary>
+	public void RemoveMessage(int msgid, Delegate del)
+	{
+		if (m_dic.ContainsKey (msgid)) {
+			Delegate rest = Delegate.Remove (m_dic [msgid], del);
+			if (rest == null) {
+				m_dic.Remove (msgid);
+			} else {
+				m_dic [msgid] = rest;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Unregistered ids are dropped silently, and the result is always true. DynamicInvoke throws
 	/// if the arguments don't match the delegate's parameters.
 	/// </summary>

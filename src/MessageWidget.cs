@@ -20,6 +20,12 @@ public class MessageWidget : MonoBehaviour
         ThreadPool.MainLoop.RegisterMessage(202, new System.Action<string, int>(OnAddMessage));
     }
 
+    // The main loop outlives the scene, so the handler goes with the widget.
+    void OnDestroy()
+    {
+        ThreadPool.MainLoop.RemoveMessage(202, new System.Action<string, int>(OnAddMessage));
+    }
+
     void OnAddMessage(string msg, int color)
     {
         AddMessage(msg, color);

@@ -82,6 +82,7 @@ public class NetThread : WorkerThread
 			// OnSendProto, which then closes the connection.
 			m_tcpclient.SendTimeout = 50;
 			m_tcpstream = m_tcpclient.GetStream();
+			m_tcpcacheLen = 0;
 
 			ThreadPool.MainLoop.PostMessage((int)MsgID.CMD_CONNECT_SUCCESS, new object[]{m_tcpclient});
 
@@ -89,6 +90,12 @@ public class NetThread : WorkerThread
 		}
 		else
 		{
+			// The failed client is closed here, as the next START_CONNECT replaces it.
+			if (m_tcpclient != null)
+			{
+				m_tcpclient.Close();
+				m_tcpclient = null;
+			}
 			Debug.Log("Tcp Failed");
 		}
 
@@ -150,9 +157,13 @@ public class NetThread : WorkerThread
 	{
 		try
 		{
-			// When no connection is up, m_tcpstream is null, so this throws, the empty catch
-			// swallows it, and SOCKET_CLOSED is not posted.
-			m_tcpstream.Close();
+			// While a connect is pending, m_tcpstream is still null and only the client is closed.
+			// When no client exists, this throws, the empty catch swallows it, and
+			// DISCONNECT_SUCCESS is not posted.
+			if (m_tcpstream != null)
+			{
+				m_tcpstream.Close();
+			}
 			m_tcpclient.Close();
 			m_tcpstream = null;
 			m_tcpclient = null;
@@ -190,14 +201,13 @@ public class NetThread : WorkerThread
 		}
 		// A zero-byte read after DataAvailable means the peer closed the stream. The exception
 		// then leaves WorkerProc.
-		m_tcpcacheLen = m_tcpstream.Read(m_tcpcache, 0, m_tcpcache.Length);
-		if (m_tcpcacheLen == 0) throw new Exception("OnReceiveProto No Data\n");
+		int len = m_tcpstream.Read(m_tcpcache, m_tcpcacheLen, m_tcpcache.Length - m_tcpcacheLen);
+		if (len == 0) throw new Exception("OnReceiveProto No Data\n");
+		m_tcpcacheLen += len;
 
+		// Any incomplete trailing packet left by SearchTCPPackage stays at the start of the cache,
+		// and the next read appends to it.
 		SearchTCPPackage();
-
-		// Any incomplete trailing packet left by SearchTCPPackage is dropped here, not kept for
-		// the next read.
-		m_tcpcacheLen = 0;
 		return true;
 	}
 
@@ -293,7 +303,8 @@ public class NetThread : WorkerThread
 		{
 			return false;
 		}
-		if (m_udpclient.Available == 0)
+		// Poll also sees an empty datagram, which Available counts as no data.
+		if (m_udpclient.Client.Poll(0, SelectMode.SelectRead) == false)
 		{
 			return false;
 		}
@@ -311,7 +322,7 @@ public class NetThread : WorkerThread
 		Array.Copy(bytes, m_udpcache, bytes.Length);
 		m_udpcacheLen = bytes.Length;
 
-		if (m_udpcacheLen == 0) throw new Exception("OnReceiveProto No Data\n");
+		if (m_udpcacheLen == 0) return true;
 
 		SearchUDPPackage();
 

@@ -25,7 +25,8 @@ public class PieWidget : MonoBehaviour
     {
         if(m_generate && (piesObj != null) && (m_list != null))
         {
-            for (int i = 0; i < m_list.Count; ++i)
+            // Values added after GeneratePie have no slice.
+            for (int i = 0; i < piesObj.Length; ++i)
             {
                 if (piesObj[i] == null)
                     continue;

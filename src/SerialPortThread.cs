@@ -158,6 +158,12 @@ public class SerialPortThread : WorkerThread
         catch(Exception e)
         {
             Debug.Log(e.Message);
+            // The unopened port is let go, so the next device check tries the open again.
+            if (m_curPort != null)
+            {
+                m_curPort.Dispose();
+                m_curPort = null;
+            }
             ThreadPool.MainLoop.PostMessage((int)MsgID.UI_UPDATE_PORT_STATUS, new object[] { "OpenFailed : " + portname });
         }
     }

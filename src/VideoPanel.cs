@@ -58,7 +58,8 @@ public class VideoPanel : MonoBehaviour {
         // Asks for 1920x1080 at 60 fps; the device may pick its nearest mode.
         webTexture = new WebCamTexture(deviceName, 1920, 1080, 60);
         webTexture.Play();
-        bPlaying = true;
+        // A device that fails to open does not play.
+        bPlaying = webTexture.isPlaying;
         bContinue = true;
     }
 
@@ -70,6 +71,11 @@ public class VideoPanel : MonoBehaviour {
             webTexture.Stop();
         }
         rawImage.texture = saveTexture;
+        // StartCapture makes a new texture, so this one is released.
+        if (webTexture!=null)
+        {
+            Destroy(webTexture);
+        }
         bPlaying = false;
         bContinue = false;
     }

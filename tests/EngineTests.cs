@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Threading;
+using TransitionalObjects;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -188,6 +190,24 @@ public class EngineTests
 		Scene.Run(0.6f);
 		Assert.Equal(0, Scene.Alpha("BackgroundDetailsScreen/mainTransition"));
 		Assert.Equal(loop, Scene.Alpha("BackgroundDetailsScreen/loopingTransition"));
+
+		// A canvas group and a renderer fade to their own alpha, not to that of the image beside them.
+		GameObject group = new GameObject("FadingGroup");
+		group.SetActive(false);
+		group.AddComponent<Image>().color = new Color(1, 1, 1, 0.5f);
+		group.AddComponent<CanvasGroup>();
+		group.AddComponent<Renderer>();
+		AlphaTransition fade = new AlphaTransition();
+		fade.duration = 0.2f;
+		TransitionalObject trans = group.AddComponent<TransitionalObject>();
+		trans.transitions = new BaseTransition[] { fade };
+		group.SetActive(true);
+		trans.TriggerTransition();
+		Scene.Run(0.4f);
+		Assert.Equal(0.5f, group.GetComponent<Image>().color.a);
+		Assert.Equal(1, group.GetComponent<CanvasGroup>().alpha);
+		Assert.Equal(1, group.GetComponent<Renderer>().material.color.a);
+		UnityEngine.Object.Destroy(group);
 	}
 
 	[Fact]
@@ -216,12 +236,35 @@ public class EngineTests
 	[Fact]
 	public void LoadSceneBuildsTheSceneAgain()
 	{
-		string output;
-		Client.Run(Client.NewDir(), "wait 0.5\nclick btnHUDShow\nwait 1\nclick btnLoadScene\nwait 0.5\nshow\nquit\n", out output);
-		string screen = output.Substring(output.LastIndexOf("Canvas/VideoPanel"));
-		Assert.Contains("HUDView/HUDTitle: color=(1,1,1,0)", screen);
-		// The first scene's GameManager is kept with the TimerManager beside it, so two are destroyed.
-		Assert.Equal(2, output.Split('\n').Count(l => l == "GameManager OnDestroy"));
+		using (Referee referee = new Referee())
+		{
+			string output = null;
+			Thread run = new Thread(() => Client.Run(Client.NewDir(), "wait 0.5\nkeydown F1\nkeyup F1\nwait 0.3\nselect dropRobotID 2\nclick btnLogin\n"
+				+ "wait 1\nclick btnHUDShow\nwait 1\nclick btnLoadScene\nwait 3\nshow\n"
+				+ "keydown F1\nkeyup F1\nwait 0.3\nclick btnLogin\nwait 0.5\nclick btnLogin\nwait 1\nquit\n", out output));
+			run.Start();
+			Assert.True(referee.WaitFor("login id=3", 10));
+
+			// Sent after the reload, they reach the new scene's handlers alone, and so does the next login.
+			trigger_event_t trigger = new trigger_event_t();
+			trigger.buff_type = (byte)TriggerType.TRIGGER_BUFF;
+			trigger.id = 1;
+			trigger.remainTime = 30;
+			game_process_info_t env = (game_process_info_t)StructFactory.Instance.Create(typeof(game_process_info_t));
+			env.airport[0].down_data.status = AIRPORTSTATUS.AVAILABLE;
+			referee.Send("wait 3.5");
+			referee.Send("send " + MsgID.NET_CMD_BUFF_INFO + " " + Referee.Hex(NetManager.Instance.StructToBytes(trigger)));
+			referee.Send("send " + MsgID.NET_CMD_ENVIRONMENT_STATUS + " " + Referee.Hex(NetManager.Instance.StructToBytes(env)));
+			Assert.True(run.Join(30000));
+			string screen = output.Substring(output.LastIndexOf("Canvas/VideoPanel"));
+			Assert.Contains("HUDView/HUDTitle: color=(1,1,1,0)", screen);
+			Assert.StartsWith("Canvas/BattlePanel/MessageWidget/", Assert.Single(screen.Split('\n'), l => l.Contains("MessageItem/Text: \"我方获得大符\"")));
+			Assert.StartsWith("Canvas/BattlePanel/MessageWidget/", Assert.Single(screen.Split('\n'), l => l.Contains("MessageItem/Text: \"红方神符立柱可激活\"")));
+			Assert.DoesNotContain("Exception", output);
+			Assert.Equal(3, referee.Output.Split("login id=3").Length);
+			// The first scene's GameManager is kept with the TimerManager beside it, so two are destroyed.
+			Assert.Equal(2, output.Split('\n').Count(l => l == "GameManager OnDestroy"));
+		}
 	}
 
 	[Fact]

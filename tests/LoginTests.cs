@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -81,6 +83,12 @@ public class LoginTests
 			Client.Run(dir, "wait 5\nquit\n", out output);
 			Assert.Contains("Login : Success", output);
 			Assert.Contains("login id=5 name=RED5 result=0", referee.Output);
+
+			// A stored 0, which no option matches, leaves the Login button working.
+			dir = Client.NewDir();
+			File.WriteAllBytes(Path.Combine(dir, "Login.bin"), new byte[] { 0 });
+			Client.Run(dir, "wait 1\nkeydown F1\nkeyup F1\nwait 0.3\nselect dropRobotID 5\nclick btnLogin\nwait 1\nquit\n", out output);
+			Assert.Contains("login id=6 name= result=0", referee.Output);
 		}
 	}
 
@@ -113,6 +121,9 @@ public class LoginTests
 		{
 			Scene.LoginAs(2, "alice");
 			Scene.Wait(0.5);
+			// An empty datagram ahead of the frame is passed over.
+			using (UdpClient udp = new UdpClient())
+				udp.Send(new byte[0], 0, new IPEndPoint(IPAddress.Parse(ProtoDef.MULTICAST_GROUP_ADDRESS), ProtoDef.MULTICAST_GROUP_PORT));
 			referee.Send("multicast 4 " + GameInfo(7, 9));
 			Assert.True(Scene.WaitFor(() => m_data.ScoreRed == 7));
 			Scene.Do("keydown Tab");

@@ -113,7 +113,8 @@ public class MatchTests : IDisposable
 		own.status.gps.x = 14;
 		own.status.gps.y = 7.5f;
 		own.status.status.weak1 = 1;
-		Send(MsgID.NET_CMD_ROBOT_STATUS, Bytes(own));
+		// Our own status comes in two TCP segments, split inside its payload.
+		m_referee.Send("send " + MsgID.NET_CMD_ROBOT_STATUS + " " + Referee.Hex(Bytes(own)) + " 10");
 		Send(MsgID.NET_CMD_ROBOT_STATUS, Status((byte)RobotType.HERO, 7, 4000, 28, 15));
 		Send(MsgID.NET_CMD_ROBOT_STATUS, Status((byte)RobotType.BASE, 1, 2500));
 		Send(MsgID.NET_CMD_ROBOT_STATUS, Status((byte)RobotType.BASE, 2, 5000));

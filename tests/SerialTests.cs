@@ -157,12 +157,15 @@ public class SerialTests
 		Assert.Equal("", Scene.Text("PortWidget/textSerialPort"));
 		Scene.Modules(false);
 
-		string file = Path.Combine(SceneFixture.Dir, "COM5");
+		// A port that failed to open is opened once it can be.
+		string file = Path.Combine(SceneFixture.Dir, "COM3");
 		File.WriteAllText(file, "");
-		Assert.True(Scene.WaitFor(() => statuses.Contains("OpenFailed : COM5"), 5));
+		Assert.True(Scene.WaitFor(() => statuses.Contains("OpenFailed : COM3"), 5));
 		Assert.False(SerialPortManager.Instance.IsConnected);
 		File.Delete(file);
-		Assert.True(Scene.WaitFor(() => statuses.Contains("Disconnected : COM5"), 5));
+		using (Robot robot = new Robot(SceneFixture.Dir))
+			Assert.True(Scene.WaitFor(() => SerialPortManager.Instance.IsConnected, 5));
+		Assert.True(Scene.WaitFor(() => !SerialPortManager.Instance.IsConnected, 5));
 	}
 
 	[Fact]

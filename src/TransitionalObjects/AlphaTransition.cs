@@ -38,8 +38,8 @@ namespace TransitionalObjects
             //Each Canvas group interpolates between its alpha, its parent's max alpha (multiplied)
             for (int i = 0; i < parent.affectedCanvasGroups.Length; i++)
             {
-                // Canvas groups read childrenMaxAlpha at the same offset as the images.
-                parent.affectedCanvasGroups[i].alpha = transitionPercentage * parent.childrenMaxAlpha[parent.imageStartIndex + i];
+                // Canvas groups read childrenMaxAlpha after the images.
+                parent.affectedCanvasGroups[i].alpha = transitionPercentage * parent.childrenMaxAlpha[parent.imageStartIndex + parent.affectedImages.Length + i];
             }
 
             for (int i = 0; i < parent.affectedRenderers.Length; i++)

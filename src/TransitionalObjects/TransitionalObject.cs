@@ -18,7 +18,7 @@ public class TransitionalObject : MonoBehaviour
     [HideInInspector]
     public Renderer[] affectedRenderers;
     [HideInInspector]
-    public float[] childrenMaxAlpha;        //The alpha each graphic had when the object woke
+    public float[] childrenMaxAlpha;        //The alpha each renderer, graphic and canvas group had when the object woke
     [HideInInspector]
     public int imageStartIndex;
 
@@ -31,11 +31,21 @@ public class TransitionalObject : MonoBehaviour
         affectedCanvasGroups = GetComponentsInChildren<CanvasGroup>();
         affectedRenderers = GetComponentsInChildren<Renderer>();
 
-        int count = System.Math.Max(affectedImages.Length, System.Math.Max(affectedCanvasGroups.Length, affectedRenderers.Length));
-        childrenMaxAlpha = new float[count];
-        for (int i = 0; i < count; i++)
+        // The renderers' alphas come first, then the images' from imageStartIndex, then the canvas
+        // groups'.
+        imageStartIndex = affectedRenderers.Length;
+        childrenMaxAlpha = new float[imageStartIndex + affectedImages.Length + affectedCanvasGroups.Length];
+        for (int i = 0; i < affectedRenderers.Length; i++)
         {
-            childrenMaxAlpha[i] = i < affectedImages.Length ? affectedImages[i].color.a : 1;
+            childrenMaxAlpha[i] = affectedRenderers[i].material.color.a;
+        }
+        for (int i = 0; i < affectedImages.Length; i++)
+        {
+            childrenMaxAlpha[imageStartIndex + i] = affectedImages[i].color.a;
+        }
+        for (int i = 0; i < affectedCanvasGroups.Length; i++)
+        {
+            childrenMaxAlpha[imageStartIndex + affectedImages.Length + i] = affectedCanvasGroups[i].alpha;
         }
 
         for (int i = 0; i < transitions.Length; i++)

@@ -1,7 +1,8 @@
 // Stand-in for the referee server, which is not here. It speaks the client's wire format with the
 // client's own structs: a frame is a common_package_t followed by data_length bytes. It logs clients
 // in, counts their heartbeats, and sends frames that its standard input names:
-//   send CMD HEX        a frame of that cmd_type and payload to every logged-in client over TCP
+//   send CMD HEX [N]    a frame of that cmd_type and payload to every logged-in client over TCP;
+//                       with N, its first N bytes go out a fifth of a second before the rest
 //   multicast CMD HEX   the same frame as one datagram to the multicast group, on the loopback
 //   close               closes every client connection
 //   wait SECONDS, quit
@@ -185,13 +186,21 @@ public static class Program
 				else if (w[0] == "send" || w[0] == "multicast")
 				{
 					byte[] frame = Frame(int.Parse(w[1]), Hex(w.Length > 2 ? w[2] : ""));
+					int split = w.Length > 3 ? int.Parse(w[3]) : frame.Length;
 					if (w[0] == "multicast")
 						udp.Send(frame, frame.Length, group);
 					else
 						lock (m_connections)
 							foreach (Connection c in m_connections)
 								if (c.robotID != 0)
-									c.stream.Write(frame, 0, frame.Length);
+								{
+									c.stream.Write(frame, 0, split);
+									if (split < frame.Length)
+									{
+										Thread.Sleep(200);
+										c.stream.Write(frame, split, frame.Length - split);
+									}
+								}
 					Say(w[0] + " cmd=" + w[1] + " length=" + (frame.Length - 6));
 				}
 				else

@@ -155,6 +155,11 @@ namespace UnityEngine
 			if ((object)obj == null || obj.destroyed)
 				return;
 			GameObject go = obj as GameObject;
+			if (go == null && !(obj is Component))
+			{
+				obj.destroyed = true;
+				return;
+			}
 			if (go == null)
 			{
 				Component c = (Component)obj;
