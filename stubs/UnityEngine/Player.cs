@@ -155,14 +155,14 @@ namespace UnityEngine
 			if ((object)obj == null || obj.destroyed)
 				return;
 			GameObject go = obj as GameObject;
-			if (go == null && !(obj is Component))
-			{
-				obj.destroyed = true;
-				return;
-			}
 			if (go == null)
 			{
-				Component c = (Component)obj;
+				Component c = obj as Component;
+				if (c == null)
+				{
+					obj.destroyed = true;
+					return;
+				}
 				c.gameObject.components.Remove(c);
 				DestroyBehaviour(c as MonoBehaviour);
 				c.destroyed = true;
