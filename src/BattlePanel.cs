@@ -166,12 +166,12 @@ public class BattlePanel : MonoBehaviour
 
 	private void SendHeartPackage()
 	{
-        // A heartbeat is a header-only packet with command type 11 and no payload. The sender ID
+        // A heartbeat is a header-only packet with no payload. The sender ID
         // is RobotID minus 1, so robot 1 is sent as 0.
         common_package_t package = new common_package_t();
         package.receiver_id = 0;
         package.sender_id = (byte)(m_data.RobotID - 1);
-        package.cmd_type = 11;
+        package.cmd_type = MsgID.NET_CMD_CLIENT_HEARTBEAT;
         package.data_length = 0;
         byte[] bypackage = NetManager.Instance.StructToBytes(package);
         NetLoop.PostMessage ((int)MsgID.CMD_SEND_PROTO, bypackage);

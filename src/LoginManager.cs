@@ -61,15 +61,15 @@ public class LoginManager : MonoBehaviour
             m_bManual = true;
         }
 
-        ThreadPool.MainLoop.RegisterMessage(0, new Action<byte[]>(OnLoginSuccess));
-        ThreadPool.MainLoop.RegisterMessage(106, new Action<TcpClient>(OnConnectSuccess));
+        ThreadPool.MainLoop.RegisterMessage(MsgID.NET_CMD_CLIENT_LOGIN, new Action<byte[]>(OnLoginSuccess));
+        ThreadPool.MainLoop.RegisterMessage(MsgID.CMD_CONNECT_SUCCESS, new Action<TcpClient>(OnConnectSuccess));
     }
 
     // The main loop outlives the scene, so the handlers go with the manager.
     void OnDestroy()
     {
-        ThreadPool.MainLoop.RemoveMessage(0, new Action<byte[]>(OnLoginSuccess));
-        ThreadPool.MainLoop.RemoveMessage(106, new Action<TcpClient>(OnConnectSuccess));
+        ThreadPool.MainLoop.RemoveMessage(MsgID.NET_CMD_CLIENT_LOGIN, new Action<byte[]>(OnLoginSuccess));
+        ThreadPool.MainLoop.RemoveMessage(MsgID.CMD_CONNECT_SUCCESS, new Action<TcpClient>(OnConnectSuccess));
     }
 
     // Update is called once per frame
@@ -148,7 +148,7 @@ public class LoginManager : MonoBehaviour
         }
 
         //Client端向Server发送ID和name
-        NetManager.Instance.SendProto(0, NetManager.Instance.StructToBytes(package));
+        NetManager.Instance.SendProto(MsgID.NET_CMD_CLIENT_LOGIN, NetManager.Instance.StructToBytes(package));
 
         // The ID is saved once the connection succeeds, before any reply arrives, so a login the
         // server refuses still overwrites the stored ID.

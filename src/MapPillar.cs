@@ -55,7 +55,7 @@ public class MapPillar : MonoBehaviour
                     selfImage.sprite = pillarMgr.spGreen;
                     {
                         string msg = string.Format("{0}号机关立柱可激活", pillarID);
-                        ThreadPool.MainLoop.SendMessage(202, new object[] { msg, 0 });
+                        ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { msg, 0 });
                     }
                     break;
                 case 2:     // 我方激活中
@@ -78,13 +78,13 @@ public class MapPillar : MonoBehaviour
                         AddShieldBuff();
                         {
                             string msg = string.Format("我方占领{0}号机关立柱", pillarID);
-                            ThreadPool.MainLoop.SendMessage(202, new object[] { msg, 2 });
+                            ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { msg, 2 });
                         }
                     }
                     else
                     {
                         string msg = string.Format("敌方占领{0}号机关立柱", pillarID);
-                        ThreadPool.MainLoop.SendMessage(202, new object[] { msg, 1 });
+                        ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { msg, 1 });
                     }
                     break;
                 case 5:     // 蓝方占领
@@ -93,13 +93,13 @@ public class MapPillar : MonoBehaviour
                     if (m_data.TeamID == 1)
                     {
                         string msg = string.Format("敌方占领{0}号机关立柱", pillarID);
-                        ThreadPool.MainLoop.SendMessage(202, new object[] { msg, 1 });
+                        ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { msg, 1 });
                     }
                     else
                     {
                         AddShieldBuff();
                         string msg = string.Format("我方占领{0}号机关立柱", pillarID);
-                        ThreadPool.MainLoop.SendMessage(202, new object[] { msg, 2 });
+                        ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { msg, 2 });
                     }
                     break;
                 default:        // unknow

@@ -15,15 +15,15 @@ public class MessageWidget : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
-        // Message 202 carries (text, colour code); the pillar markers send colour codes 0, 1 and
+        // UI_SHOW_MESSAGE carries (text, colour code); the pillar markers send colour codes 0, 1 and
         // 2.
-        ThreadPool.MainLoop.RegisterMessage(202, new System.Action<string, int>(OnAddMessage));
+        ThreadPool.MainLoop.RegisterMessage(MsgID.UI_SHOW_MESSAGE, new System.Action<string, int>(OnAddMessage));
     }
 
     // The main loop outlives the scene, so the handler goes with the widget.
     void OnDestroy()
     {
-        ThreadPool.MainLoop.RemoveMessage(202, new System.Action<string, int>(OnAddMessage));
+        ThreadPool.MainLoop.RemoveMessage(MsgID.UI_SHOW_MESSAGE, new System.Action<string, int>(OnAddMessage));
     }
 
     void OnAddMessage(string msg, int color)

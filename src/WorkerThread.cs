@@ -19,7 +19,7 @@ public class WorkerThread
     public void ExitThreadAsync()
     {
         // 将退出消息压入消息队列中
-        m_loop.PostMessage(101);
+        m_loop.PostMessage(MsgID.CMD_QUIT_THREAD);
     }
 
     // 线程的函数过程体
