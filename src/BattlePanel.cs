@@ -39,33 +39,33 @@ public class BattlePanel : MonoBehaviour
 		m_data = DataManager.Instance;
         // The cursor starts locked; the F1, Keypad0 and L keys below toggle it.
         Cursor.lockState = CursorLockMode.Locked;
-        MainLoop.RegisterMessage((int)MsgID.NET_CMD_CHAT_MSG, OnChatMessage);
-        MainLoop.RegisterMessage((int)MsgID.NET_CMD_ROBOT_STATUS, OnRobotStatus);
-		MainLoop.RegisterMessage((int)MsgID.NET_CMD_ROBOT_EVENT, OnRobotEvent);
-		MainLoop.RegisterMessage((int)MsgID.NET_CMD_GAME_STATUS, OnGameStatus);
-		MainLoop.RegisterMessage((int)MsgID.NET_CMD_SERVER_CTRL, OnServerCtrl);
-		MainLoop.RegisterMessage((int)MsgID.NET_CMD_ENVIRONMENT_STATUS, OnEnvironmentStatus);
-		MainLoop.RegisterMessage((int)MsgID.NET_CMD_SERVER_WARNING, OnServerWarning);
-		MainLoop.RegisterMessage((int)MsgID.NET_CMD_TEAM_INFO, OnTeamInfo);
-		MainLoop.RegisterMessage((int)MsgID.NET_CMD_CLIENT_CFG, OnClientCfg);
-		MainLoop.RegisterMessage((int)MsgID.NET_CMD_HPCHANGE_INFO, OnHPChangeInfo);
-		MainLoop.RegisterMessage((int)MsgID.NET_CMD_BUFF_INFO, OnTriggerEvent);
+        MainLoop.RegisterMessage(MsgID.NET_CMD_CHAT_MSG, OnChatMessage);
+        MainLoop.RegisterMessage(MsgID.NET_CMD_ROBOT_STATUS, OnRobotStatus);
+		MainLoop.RegisterMessage(MsgID.NET_CMD_ROBOT_EVENT, OnRobotEvent);
+		MainLoop.RegisterMessage(MsgID.NET_CMD_GAME_STATUS, OnGameStatus);
+		MainLoop.RegisterMessage(MsgID.NET_CMD_SERVER_CTRL, OnServerCtrl);
+		MainLoop.RegisterMessage(MsgID.NET_CMD_ENVIRONMENT_STATUS, OnEnvironmentStatus);
+		MainLoop.RegisterMessage(MsgID.NET_CMD_SERVER_WARNING, OnServerWarning);
+		MainLoop.RegisterMessage(MsgID.NET_CMD_TEAM_INFO, OnTeamInfo);
+		MainLoop.RegisterMessage(MsgID.NET_CMD_CLIENT_CFG, OnClientCfg);
+		MainLoop.RegisterMessage(MsgID.NET_CMD_HPCHANGE_INFO, OnHPChangeInfo);
+		MainLoop.RegisterMessage(MsgID.NET_CMD_BUFF_INFO, OnTriggerEvent);
 	}
 
 	// The main loop outlives the scene, so the handlers go with the panel.
 	void OnDestroy()
 	{
-		MainLoop.RemoveMessage((int)MsgID.NET_CMD_CHAT_MSG, OnChatMessage);
-		MainLoop.RemoveMessage((int)MsgID.NET_CMD_ROBOT_STATUS, OnRobotStatus);
-		MainLoop.RemoveMessage((int)MsgID.NET_CMD_ROBOT_EVENT, OnRobotEvent);
-		MainLoop.RemoveMessage((int)MsgID.NET_CMD_GAME_STATUS, OnGameStatus);
-		MainLoop.RemoveMessage((int)MsgID.NET_CMD_SERVER_CTRL, OnServerCtrl);
-		MainLoop.RemoveMessage((int)MsgID.NET_CMD_ENVIRONMENT_STATUS, OnEnvironmentStatus);
-		MainLoop.RemoveMessage((int)MsgID.NET_CMD_SERVER_WARNING, OnServerWarning);
-		MainLoop.RemoveMessage((int)MsgID.NET_CMD_TEAM_INFO, OnTeamInfo);
-		MainLoop.RemoveMessage((int)MsgID.NET_CMD_CLIENT_CFG, OnClientCfg);
-		MainLoop.RemoveMessage((int)MsgID.NET_CMD_HPCHANGE_INFO, OnHPChangeInfo);
-		MainLoop.RemoveMessage((int)MsgID.NET_CMD_BUFF_INFO, OnTriggerEvent);
+		MainLoop.RemoveMessage(MsgID.NET_CMD_CHAT_MSG, OnChatMessage);
+		MainLoop.RemoveMessage(MsgID.NET_CMD_ROBOT_STATUS, OnRobotStatus);
+		MainLoop.RemoveMessage(MsgID.NET_CMD_ROBOT_EVENT, OnRobotEvent);
+		MainLoop.RemoveMessage(MsgID.NET_CMD_GAME_STATUS, OnGameStatus);
+		MainLoop.RemoveMessage(MsgID.NET_CMD_SERVER_CTRL, OnServerCtrl);
+		MainLoop.RemoveMessage(MsgID.NET_CMD_ENVIRONMENT_STATUS, OnEnvironmentStatus);
+		MainLoop.RemoveMessage(MsgID.NET_CMD_SERVER_WARNING, OnServerWarning);
+		MainLoop.RemoveMessage(MsgID.NET_CMD_TEAM_INFO, OnTeamInfo);
+		MainLoop.RemoveMessage(MsgID.NET_CMD_CLIENT_CFG, OnClientCfg);
+		MainLoop.RemoveMessage(MsgID.NET_CMD_HPCHANGE_INFO, OnHPChangeInfo);
+		MainLoop.RemoveMessage(MsgID.NET_CMD_BUFF_INFO, OnTriggerEvent);
 	}
 
 	// Update is called once per frame
@@ -104,7 +104,7 @@ public class BattlePanel : MonoBehaviour
 		// Sends a heartbeat at most about once per second, and only after login succeeds; the
 		// timer keeps running before login.
 		m_heartTime += Time.deltaTime;
-		if (m_data.LoginStatus == (int)DataManager.LOGIN_STATUS_LOGINED && m_heartTime > 1f) {
+		if (m_data.LoginStatus == DataManager.LOGIN_STATUS_LOGINED && m_heartTime > 1f) {
 			SendHeartPackage();
 			m_heartTime = 0;
 		}
@@ -174,7 +174,7 @@ public class BattlePanel : MonoBehaviour
         package.cmd_type = MsgID.NET_CMD_CLIENT_HEARTBEAT;
         package.data_length = 0;
         byte[] bypackage = NetManager.Instance.StructToBytes(package);
-        NetLoop.PostMessage ((int)MsgID.CMD_SEND_PROTO, bypackage);
+        NetLoop.PostMessage (MsgID.CMD_SEND_PROTO, bypackage);
     }
 	
 	private void OnChatMessage(byte[] package)
@@ -292,27 +292,27 @@ public class BattlePanel : MonoBehaviour
 			// For a base, the robot id is compared with our team ID.
 			if (v3.robot.type == (int)RobotType.BASE && m_data.TeamID == v3.robot.id) {
 				HP_change_event_t hpChgEvent = (HP_change_event_t)NetManager.Instance.BytesToStruct(bypackage, uLen + fLen, typeof(HP_change_event_t));
-				if (hpChgEvent.type == (int)HPChangeType.HPCHANGE_ATTACK) {
+				if (hpChgEvent.type == HPChangeType.HPCHANGE_ATTACK) {
 					Debug.Log("己方基地正在遭受攻击");
 				}
 			} else if (v3.robot.type != (int)RobotType.BASE && v3.robot.id == m_data.RobotID) {
 				HP_change_event_t hpChgEvent = (HP_change_event_t)NetManager.Instance.BytesToStruct(bypackage, uLen + fLen, typeof(HP_change_event_t));
-				if (hpChgEvent.type == (int)HPChangeType.HPCHANGE_ATTACK) {	// 正在被攻击
+				if (hpChgEvent.type == HPChangeType.HPCHANGE_ATTACK) {	// 正在被攻击
 					// Only hit ids 0 to 3 have a hit effect.
 					if (hpChgEvent.id >= 0 && hpChgEvent.id <= 3) {
 						hitHintWidget.PlayHitEffect(hpChgEvent.id);
 					}
-				} else if (hpChgEvent.type == (int)HPChangeType.HPCHANGE_LOWHP_UP) {
+				} else if (hpChgEvent.type == HPChangeType.HPCHANGE_LOWHP_UP) {
 					buffWidget.AddBuff(3, string.Empty);
-				} else if (hpChgEvent.type == (int)HPChangeType.HPCHANGE_OUTPOST_UP) {
+				} else if (hpChgEvent.type == HPChangeType.HPCHANGE_OUTPOST_UP) {
 					buffWidget.AddBuff(2, string.Empty);
-				} else if (hpChgEvent.type == (int)HPChangeType.HPCHANGE_SPEED_OVER) {	// 超速
+				} else if (hpChgEvent.type == HPChangeType.HPCHANGE_SPEED_OVER) {	// 超速
 					warningWidget.Play ("OverSpeed");
-				} else if (hpChgEvent.type == (int)HPChangeType.HPCHANGE_MARKER_OVER) {	// 超频
+				} else if (hpChgEvent.type == HPChangeType.HPCHANGE_MARKER_OVER) {	// 超频
 					warningWidget.Play ("OverFreq");
-				} else if (hpChgEvent.type == (int)HPChangeType.HPCHANGE_POWER_OVER) {	// 超热量
+				} else if (hpChgEvent.type == HPChangeType.HPCHANGE_POWER_OVER) {	// 超热量
 					warningWidget.Play("OverPower");
-				} else if (hpChgEvent.type == (int)HPChangeType.HPCHANGE_MODULE_OFFLINE) {	// 模块离线
+				} else if (hpChgEvent.type == HPChangeType.HPCHANGE_MODULE_OFFLINE) {	// 模块离线
 					warningWidget.Play("Offline");
 				}
 			}
@@ -351,32 +351,32 @@ public class BattlePanel : MonoBehaviour
 		int selfCheckTime = pkgStatus.game_duration + 5;
 		int gameTime = pkgStatus.game_duration;
 		switch (m_data.GameProgressStatus) {
-		case (int)GAMESTATE.READY:
+		case GAMESTATE.READY:
 			m_data.PrepareCountDownTime = 0;
 			break;
-		case (int)GAMESTATE.PREPARING:
+		case GAMESTATE.PREPARING:
 			// For example, with a duration of 420, a self-check of 60 and a timeLine of 500, the
 			// prepare countdown is 15.
 			m_data.PrepareCountDownTime = pkgStatus.timeLine - fullTime;
 			break;
-		case (int)GAMESTATE.SELFCHECKING:
+		case GAMESTATE.SELFCHECKING:
 			m_data.PrepareCountDownTime = pkgStatus.timeLine - selfCheckTime;
 			break;
 		// In the 5-second countdown, timeLine minus the game duration gives 5 down to 1, which
 		// FreezeWidget expects.
-		case (int)GAMESTATE.FREEZE:
+		case GAMESTATE.FREEZE:
 			m_data.PrepareCountDownTime = pkgStatus.timeLine - gameTime;
 			break;
-		case (int)GAMESTATE.FIGHTING:
+		case GAMESTATE.FIGHTING:
 			m_data.GameCountDownTime = pkgStatus.timeLine;
 			break;
-		case (int)GAMESTATE.VALIDATING:
+		case GAMESTATE.VALIDATING:
 			m_data.PrepareCountDownTime = 0;
 			break;
-		case (int)GAMESTATE.WAIT_REPLAY:
+		case GAMESTATE.WAIT_REPLAY:
 			m_data.PrepareCountDownTime = 0;
 			break;
-		case (int)GAMESTATE.CONFIRMED:
+		case GAMESTATE.CONFIRMED:
 			m_data.PrepareCountDownTime = 0;
 			// winner_team is a nibble, so a tie sent as 255 arrives as 0x0F; it is read back as 255.
 			m_data.WinTeamID = (byte)(pkgStatus.winner_team == 0x0F ? 255 : pkgStatus.winner_team);
@@ -384,7 +384,7 @@ public class BattlePanel : MonoBehaviour
 			break;
 		}
 		// Outside the fighting phase, the game countdown is kept at zero.
-		if (m_data.GameProgressStatus != (int)GAMESTATE.FIGHTING && m_data.GameCountDownTime != 0)
+		if (m_data.GameProgressStatus != GAMESTATE.FIGHTING && m_data.GameCountDownTime != 0)
 			m_data.GameCountDownTime = 0;
 		m_data.ScoreRed = pkgStatus.scoreR;
 		m_data.ScoreBlue = pkgStatus.scoreB;
@@ -398,19 +398,19 @@ public class BattlePanel : MonoBehaviour
 		pkg_server_cmd_t pkgStatus = (pkg_server_cmd_t)NetManager.Instance.BytesToStruct (bypackage, uLen, typeof(pkg_server_cmd_t));
 		Debug.Log ("OnServerCtrl " + pkgStatus.cmd);
 		switch (pkgStatus.cmd) {
-		case (byte)ServerControlID.PREPARE:
+		case ServerControlID.PREPARE:
 			Debug.Log ("OnServerCtrl ServerControlID.PREPARE");
 			break;
-		case (byte)ServerControlID.START:
+		case ServerControlID.START:
 			Debug.Log ("OnServerCtrl ServerControlID.START");
 			break;
-		case (byte)ServerControlID.STOP:
+		case ServerControlID.STOP:
 			Debug.Log ("OnServerCtrl ServerControlID.STOP");
 			break;
-		case (byte)ServerControlID.KILL:
+		case ServerControlID.KILL:
 			Debug.Log ("OnServerCtrl ServerControlID.KILL");
 			break;
-		case (byte)ServerControlID.RESET:
+		case ServerControlID.RESET:
 			Debug.Log ("OnServerCtrl ServerControlID.RESET");
 			break;
 		}
@@ -451,10 +451,10 @@ public class BattlePanel : MonoBehaviour
 			MapPlayerManager.Instance.WarningSignal = true;
 			GameObject go = null;
 			if (pkgStatus.type == 1) {
-				go = Instantiate (prefabWarningLevel1, this.transform.parent, false) as GameObject;
+				go = Instantiate (prefabWarningLevel1, this.transform.parent, false);
 				go.transform.SetSiblingIndex (1);
 			} else if (pkgStatus.type == 2) {
-				go = Instantiate (prefabWarningLevel2, this.transform.parent, false) as GameObject;
+				go = Instantiate (prefabWarningLevel2, this.transform.parent, false);
 				go.transform.SetSiblingIndex (1);
 			}
 		} else {
@@ -487,7 +487,7 @@ public class BattlePanel : MonoBehaviour
 		// Only one destroyed panel exists at a time; BattleState removes it when the phase changes
 		// from fighting.
 		if (destroyedPanel == null) {
-			destroyedPanel = Instantiate (prefabDestroyed, this.transform.parent, false) as GameObject;
+			destroyedPanel = Instantiate (prefabDestroyed, this.transform.parent, false);
 			DestroyedPanel dp = destroyedPanel.GetComponent<DestroyedPanel> ();
 			dp.GeneratePercent (detail.byattack, detail.byoverspeed, detail.byoverfreq,
 				detail.byoverpower, detail.bymoduleoffline, detail.bypunish);
@@ -501,13 +501,13 @@ public class BattlePanel : MonoBehaviour
 
 		trigger_event_t TriggerEvt = (trigger_event_t)NetManager.Instance.BytesToStruct(bypackage, uLen, typeof(trigger_event_t));
 		switch (TriggerEvt.buff_type) {
-		case (int)TriggerType.TRIGGER_ATTACK:
+		case TriggerType.TRIGGER_ATTACK:
 			break;
-		case (int)TriggerType.TRIGGER_OVER_HEAT:
+		case TriggerType.TRIGGER_OVER_HEAT:
 			break;
-		case (int)TriggerType.TRIGGER_WEAPON_COOL:
+		case TriggerType.TRIGGER_WEAPON_COOL:
 			break;
-		case (int)TriggerType.TRIGGER_GOLD_COIN:
+		case TriggerType.TRIGGER_GOLD_COIN:
 			// Gold coin events count only for our own team.
 			if (TriggerEvt.id != m_data.TeamID)
 				return;
@@ -515,9 +515,9 @@ public class BattlePanel : MonoBehaviour
 				buffWidget.AddBuff (6, string.Empty);
 			}
 			break;
-		case (int)TriggerType.TRIGGER_SHORTCUT:
+		case TriggerType.TRIGGER_SHORTCUT:
 			break;
-		case (int)TriggerType.TRIGGER_BUFF:
+		case TriggerType.TRIGGER_BUFF:
 			// A nonzero remainTime means the buff was gained; zero removes our buff 7.
 			if (TriggerEvt.id != m_data.TeamID) {
 				if (TriggerEvt.remainTime != 0)
@@ -531,7 +531,7 @@ public class BattlePanel : MonoBehaviour
 				}
 			}
 			break;
-		case (int)TriggerType.TRIGGER_PILLAR:
+		case TriggerType.TRIGGER_PILLAR:
 			// A nonzero data value means the pillar was taken; zero removes our buff 1.
 			if (TriggerEvt.id != m_data.TeamID) {
 				if (TriggerEvt.data != 0)
@@ -545,13 +545,13 @@ public class BattlePanel : MonoBehaviour
 				}
 			}
 			break;
-		case (int)TriggerType.TRIGGER_COMSUME_TIMES:
+		case TriggerType.TRIGGER_COMSUME_TIMES:
 			break;
-		case (int)TriggerType.TRIGGER_BULLET_REMAINING:
+		case TriggerType.TRIGGER_BULLET_REMAINING:
 			break;
-		case (int)TriggerType.TRIGGER_ROBOT_RESTART:
+		case TriggerType.TRIGGER_ROBOT_RESTART:
 			break;
-		case (int)TriggerType.TRIGGER_ROBOT_REVIVE:
+		case TriggerType.TRIGGER_ROBOT_REVIVE:
 			break;
 		}
 	}

@@ -58,7 +58,7 @@ public class BattleState : MonoBehaviour
 		battlePanel = this.GetComponent<BattlePanel> ();
 		// Start goes through SetStateInternal so the not-started state is applied even though
 		// m_curState already holds its default value.
-		SetStateInternal ((int)GAMESTATE.READY);
+		SetStateInternal (GAMESTATE.READY);
 	}
 	
 	// Update is called once per frame
@@ -84,10 +84,10 @@ public class BattleState : MonoBehaviour
 			Destroy (CurrentObj);
 		}
 		// The destroyed panel survives only while fighting.
-		if (battlePanel.destroyedPanel != null && state != (int)GAMESTATE.FIGHTING) {
+		if (battlePanel.destroyedPanel != null && state != GAMESTATE.FIGHTING) {
 			Destroy (battlePanel.destroyedPanel);
 		}
-		if (state == (int)GAMESTATE.FIGHTING) {
+		if (state == GAMESTATE.FIGHTING) {
 			// The spirit and destroy timers run only while fighting and are cleared in every other
 			// state.
 			m_MapManager.SetSpiritTime (60f);
@@ -98,28 +98,28 @@ public class BattleState : MonoBehaviour
 		}
 
 		switch (state) {
-		case (int)GAMESTATE.READY:
+		case GAMESTATE.READY:
 			break;
-		case (int)GAMESTATE.PREPARING:
-			CurrentObj = Instantiate (prefabPreparing, base.transform, false) as GameObject;
+		case GAMESTATE.PREPARING:
+			CurrentObj = Instantiate (prefabPreparing, transform, false);
 			break;
-		case (int)GAMESTATE.SELFCHECKING:
-			CurrentObj = Instantiate (prefabSelfchecking, base.transform, false) as GameObject;
+		case GAMESTATE.SELFCHECKING:
+			CurrentObj = Instantiate (prefabSelfchecking, transform, false);
 			break;
-		case (int)GAMESTATE.FREEZE:
-			CurrentObj = Instantiate (prefabFreeze, base.transform, false) as GameObject;
+		case GAMESTATE.FREEZE:
+			CurrentObj = Instantiate (prefabFreeze, transform, false);
 			break;
-		case (int)GAMESTATE.FIGHTING:
-			CurrentObj = Instantiate (prefabFighting, base.transform, false) as GameObject;
+		case GAMESTATE.FIGHTING:
+			CurrentObj = Instantiate (prefabFighting, transform, false);
 			break;
-		case (int)GAMESTATE.VALIDATING:
+		case GAMESTATE.VALIDATING:
 			break;
-		case (int)GAMESTATE.WAIT_REPLAY:
+		case GAMESTATE.WAIT_REPLAY:
 			break;
-		case (int)GAMESTATE.CONFIRMED:
+		case GAMESTATE.CONFIRMED:
 			// WinTeamID 255 means a tie; any other team that won means defeat for us.
 			if (m_data.WinTeamID == m_data.TeamID) {
-				CurrentObj = Instantiate (prefabVictory, base.transform, false) as GameObject;
+				CurrentObj = Instantiate (prefabVictory, transform, false);
 				List<GameObject> fireworks = new List<GameObject>();
 				fireworks.Add (prefabFireworks1);
 				fireworks.Add (prefabFireworks2);
@@ -135,9 +135,9 @@ public class BattleState : MonoBehaviour
 				FireworksFactory ff = new FireworksFactory (fireworks, pos);
 				ff.Create3(0.5f, 0.7f, 1f, 1.5f);
             } else if (m_data.WinTeamID != 255) {
-				CurrentObj = Instantiate (prefabFailed, base.transform, false) as GameObject;
+				CurrentObj = Instantiate (prefabFailed, transform, false);
 			} else {
-				CurrentObj = Instantiate (prefabTie, base.transform, false) as GameObject;
+				CurrentObj = Instantiate (prefabTie, transform, false);
 			}
 			// Every game-over prefab must carry a TransitionalObject, or this call throws.
 			CurrentObj.GetComponent<TransitionalObject> ().TriggerTransition ();
@@ -145,7 +145,7 @@ public class BattleState : MonoBehaviour
 		}
 		// Phase overlays are placed at sibling index 2, above the warning overlays at index 1;
 		// game-over screens keep their default order.
-		if (state != (int)GAMESTATE.CONFIRMED && CurrentObj != null)
+		if (state != GAMESTATE.CONFIRMED && CurrentObj != null)
 			CurrentObj.transform.SetSiblingIndex(2);
 		m_curState = state;
 	}
@@ -162,7 +162,7 @@ public class BattleState : MonoBehaviour
 			m_data.RobotsHP[1], m_data.RobotsHP[2], m_data.RobotsHP[3], m_data.RobotsHP[4], m_data.RobotsHP[5], 
 			m_data.BlueBaseHP, m_data.RobotsHP[6], m_data.RobotsHP[7], m_data.RobotsHP[8], m_data.RobotsHP[9], m_data.RobotsHP[10], 
 			m_data.ScoreRed, m_data.ScoreBlue, new byte[5]);
-		CurrentObj = Instantiate (prefabResultPanel, base.transform, false) as GameObject;
+		CurrentObj = Instantiate (prefabResultPanel, transform, false);
 		battlePanel.buffWidget.ClearAll ();
 	}
 }

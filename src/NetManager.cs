@@ -114,7 +114,7 @@ public class NetManager
 		// sender_id is RobotID minus one. RobotID 0 becomes 255 in the byte cast.
 		pkg.sender_id = (byte)(DataManager.Instance.RobotID - 1);
 		pkg.receiver_id = 128;
-		byte[] head_array = NetManager.Instance.StructToBytes (pkg);
+		byte[] head_array = StructToBytes (pkg);
 		
 		byte[] ret_array = new byte[data.Length + Marshal.SizeOf(typeof(common_package_t))];
 		

@@ -29,14 +29,14 @@ public class NetThread : WorkerThread
 		Debug.Log("NetThread Start");
 		MessageLoop loop = ThreadPool.NetLoop;
 
-		loop.RegisterMessage((int)MsgID.CMD_SEND_PROTO, new Action<byte[]>(OnSendProto));
-		loop.RegisterMessage((int)MsgID.CMD_START_CONNECT, new Action<String, int>(OnStartConnect));
-		loop.RegisterMessage((int)MsgID.CMD_CLOSE_CONNECT, new Action(OnCloseConnect));
+		loop.RegisterMessage(MsgID.CMD_SEND_PROTO, new Action<byte[]>(OnSendProto));
+		loop.RegisterMessage(MsgID.CMD_START_CONNECT, new Action<String, int>(OnStartConnect));
+		loop.RegisterMessage(MsgID.CMD_CLOSE_CONNECT, new Action(OnCloseConnect));
 
-		loop.RegisterMessage((int)MsgID.CMD_START_LISTEN_UDP, new Action(OnStartListenUDP));
-		loop.RegisterMessage((int)MsgID.CMD_STOP_LISTEN_UDP, new Action(OnStopListenUDP));
+		loop.RegisterMessage(MsgID.CMD_START_LISTEN_UDP, new Action(OnStartListenUDP));
+		loop.RegisterMessage(MsgID.CMD_STOP_LISTEN_UDP, new Action(OnStopListenUDP));
 
-		loop.RegisterMessage((int)MsgID.CMD_NETTHREADCONNECT_RESULT, new Action<IAsyncResult>(OnConnectResult));
+		loop.RegisterMessage(MsgID.CMD_NETTHREADCONNECT_RESULT, new Action<IAsyncResult>(OnConnectResult));
 
 		// With no message queued, both sockets are polled. The thread sleeps 10 ms only when
 		// neither had data, so a busy socket is drained without delay.
@@ -61,7 +61,7 @@ public class NetThread : WorkerThread
 					Thread.Sleep(10);
 				}
 			}
-			else if (msg.id == (int)MsgID.CMD_QUIT_THREAD)
+			else if (msg.id == MsgID.CMD_QUIT_THREAD)
 			{
 				break;
 			}
@@ -84,7 +84,7 @@ public class NetThread : WorkerThread
 			m_tcpstream = m_tcpclient.GetStream();
 			m_tcpcacheLen = 0;
 
-			ThreadPool.MainLoop.PostMessage((int)MsgID.CMD_CONNECT_SUCCESS, new object[]{m_tcpclient});
+			ThreadPool.MainLoop.PostMessage(MsgID.CMD_CONNECT_SUCCESS, new object[]{m_tcpclient});
 
 			Debug.Log("Tcp Ready");
 		}
@@ -150,7 +150,7 @@ public class NetThread : WorkerThread
 	/// </summary>
 	private void OnConnectCallback(IAsyncResult ar)
 	{
-		m_loop.PostMessage((int)MsgID.CMD_NETTHREADCONNECT_RESULT, new object[]{ar});
+		m_loop.PostMessage(MsgID.CMD_NETTHREADCONNECT_RESULT, new object[]{ar});
 	}
 
 	private void OnCloseConnect()
@@ -167,7 +167,7 @@ public class NetThread : WorkerThread
 			m_tcpclient.Close();
 			m_tcpstream = null;
 			m_tcpclient = null;
-			ThreadPool.MainLoop.PostMessage((int)MsgID.CMD_DISCONNECT_SUCCESS, new object[0]);
+			ThreadPool.MainLoop.PostMessage(MsgID.CMD_DISCONNECT_SUCCESS, new object[0]);
 		}
 		catch
 		{

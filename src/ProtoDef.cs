@@ -436,21 +436,20 @@ public struct client_cfg_t
 	public client_cfg_t(bool bInit){innerdata = 0;}
 
    public UInt32 minimap_visible{
-	// The 64-bit mask promotes the expression to ulong, and the cast keeps the low 32 bits. Bit 0
-	// is minimap_visible, bit 1 isRecording and bit 2 hpDetails. Each setter keeps only bit 0 of
-	// its value.
-	set { innerdata = (UInt32)((innerdata & 0xFFFFFFFFFFFFFFFE) | ((UInt32)value & 1)); }
+	// Bit 0 is minimap_visible, bit 1 isRecording and bit 2 hpDetails. Each setter keeps only bit 0
+	// of its value.
+	set { innerdata = (innerdata & 0xFFFFFFFE) | (value & 1); }
 	get { return (innerdata & 1); }
    }
 
    public UInt32 isRecording{
-	set { innerdata = (UInt32)((innerdata & 0xFFFFFFFFFFFFFFFD) | (((UInt32)value & 1) << 1)); }
-	get { return (UInt32)((innerdata >> 1) & 1); }
+	set { innerdata = (innerdata & 0xFFFFFFFD) | ((value & 1) << 1); }
+	get { return (innerdata >> 1) & 1; }
    }
    
    public UInt32 hpDetails{
-	set { innerdata = (UInt32)((innerdata & 0xFFFFFFFFFFFFFFFB) | (((UInt32)value & 1) << 2)); }
-	get { return (UInt32)((innerdata >> 2) & 1); }
+	set { innerdata = (innerdata & 0xFFFFFFFB) | ((value & 1) << 2); }
+	get { return (innerdata >> 2) & 1; }
    }
 
    /*****************保留**************/

@@ -84,7 +84,7 @@ public class ResultPanel : MonoBehaviour
 
 		// winner 1 is red, 2 blue, 255 a draw; anything else shows No Data.
 		textWinerName.text = data.winner == 255 ? "平局" : data.winner == 1 ? "红方获胜" : data.winner == 2 ? "蓝方获胜" : "No Data";
-		textWinerDescription.text = WinReason[(int)data.gameOverReason];
+		textWinerDescription.text = WinReason[data.gameOverReason];
 		// Base HP is counted out of 10000, e.g. 7350 gives 7350 * 100 / 10000 = 73.5, shown as
 		// 73.5%.
 		textLeftBaseHp.text = string.Format("{0:N1}{1}", (m_data.hpRedBase * 100f) / 10000f, "%");

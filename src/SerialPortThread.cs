@@ -42,10 +42,10 @@ public class SerialPortThread : WorkerThread
     {
         m_protoMgr = ProtoManager.Instance;
 
-        m_loop.RegisterMessage((int)MsgID.CMD_OPEN_SERIAL_PORT, new Action<string>(OnOpenPort));
-        m_loop.RegisterMessage((int)MsgID.CMD_CLOSE_SERIAL_PORT, new Action(OnClosePort));
-        m_loop.RegisterMessage((int)MsgID.CMD_SEND_PORT_PROTO, new Action<byte[]>(OnSendProto));
-        m_loop.RegisterMessage((int)MsgID.CMD_SEND_INPUT_STATUS, new Action<Input_Device_Status>(OnSendInputStatus));
+        m_loop.RegisterMessage(MsgID.CMD_OPEN_SERIAL_PORT, new Action<string>(OnOpenPort));
+        m_loop.RegisterMessage(MsgID.CMD_CLOSE_SERIAL_PORT, new Action(OnClosePort));
+        m_loop.RegisterMessage(MsgID.CMD_SEND_PORT_PROTO, new Action<byte[]>(OnSendProto));
+        m_loop.RegisterMessage(MsgID.CMD_SEND_INPUT_STATUS, new Action<Input_Device_Status>(OnSendInputStatus));
 
         Message msg = null;
 
@@ -64,7 +64,7 @@ public class SerialPortThread : WorkerThread
                     continue;
                 }
 
-                if (msg.id == (uint)MsgID.CMD_QUIT_THREAD)
+                if (msg.id == MsgID.CMD_QUIT_THREAD)
                 {
                     OnQuitThread();
                     break;
@@ -153,7 +153,7 @@ public class SerialPortThread : WorkerThread
 
             m_curPort.Open();
 
-            ThreadPool.MainLoop.PostMessage((int)MsgID.UI_UPDATE_PORT_STATUS, new object[] { "Connected : " + portname });
+            ThreadPool.MainLoop.PostMessage(MsgID.UI_UPDATE_PORT_STATUS, new object[] { "Connected : " + portname });
         }
         catch(Exception e)
         {
@@ -164,7 +164,7 @@ public class SerialPortThread : WorkerThread
                 m_curPort.Dispose();
                 m_curPort = null;
             }
-            ThreadPool.MainLoop.PostMessage((int)MsgID.UI_UPDATE_PORT_STATUS, new object[] { "OpenFailed : " + portname });
+            ThreadPool.MainLoop.PostMessage(MsgID.UI_UPDATE_PORT_STATUS, new object[] { "OpenFailed : " + portname });
         }
     }
 
@@ -176,7 +176,7 @@ public class SerialPortThread : WorkerThread
     {
         if(m_curPort == null)
         {
-            ThreadPool.MainLoop.PostMessage((int)MsgID.UI_UPDATE_PORT_STATUS, new object[] { "Disconnected : " + "Exception" });
+            ThreadPool.MainLoop.PostMessage(MsgID.UI_UPDATE_PORT_STATUS, new object[] { "Disconnected : " + "Exception" });
             return;
         }
 
@@ -202,7 +202,7 @@ public class SerialPortThread : WorkerThread
 
         m_curPort = null;
 
-        ThreadPool.MainLoop.PostMessage((int)MsgID.UI_UPDATE_PORT_STATUS, new object[] { "Disconnected : " + portname });
+        ThreadPool.MainLoop.PostMessage(MsgID.UI_UPDATE_PORT_STATUS, new object[] { "Disconnected : " + portname });
     }
 
     public void OnCheckDeviceNodes()

@@ -86,14 +86,14 @@ public class TabRobotInfo : MonoBehaviour
             // first differs.
             if (robotID == 1 && m_hp != m_data.RedBaseHP)
             {
-                m_hp = (int)m_data.RedBaseHP;
+                m_hp = m_data.RedBaseHP;
                 // Base max HP is 10000: 2500 HP fills 0.25 of the bar.
                 sliderHP.fillAmount = (float)m_hp / 10000.0f;
                 textHP.text = m_hp + "/" + 10000;
             }
             if (robotID == 2 && m_hp != m_data.BlueBaseHP)
             {
-                m_hp = (int)m_data.BlueBaseHP;
+                m_hp = m_data.BlueBaseHP;
                 sliderHP.fillAmount = (float)m_hp / 10000.0f;
                 textHP.text = m_hp + "/" + 10000;
             }
@@ -107,7 +107,7 @@ public class TabRobotInfo : MonoBehaviour
             }
             if (m_hp != m_data.RobotsHP[robotID])
             {
-                m_hp = (int)m_data.RobotsHP[robotID];
+                m_hp = m_data.RobotsHP[robotID];
                 // Max HP by type: hero 5000, infantry and sapper 1500. Any other type leaves the
                 // bar and text unchanged.
                 switch (m_robotType)

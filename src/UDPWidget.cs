@@ -35,7 +35,7 @@ public class UDPWidget : MonoBehaviour
     {
         if (m_listen)
         {
-            ThreadPool.NetLoop.PostMessage((int)MsgID.CMD_STOP_LISTEN_UDP);
+            ThreadPool.NetLoop.PostMessage(MsgID.CMD_STOP_LISTEN_UDP);
             imgSig.color = Color.white;
 
             m_listen = !m_listen;
@@ -43,7 +43,7 @@ public class UDPWidget : MonoBehaviour
         }
         else
         {
-            ThreadPool.NetLoop.PostMessage((int)MsgID.CMD_START_LISTEN_UDP);
+            ThreadPool.NetLoop.PostMessage(MsgID.CMD_START_LISTEN_UDP);
             imgSig.color = Color.green;
 
             m_listen = !m_listen;
