@@ -25,10 +25,10 @@ public class BaseHPSlider : MonoBehaviour
 			m_hp = m_data.RedBaseHP;
 			// For example, 2500 HP gives a fill of 0.25; the float cast keeps the division from
 			// truncating to zero.
-			hpslider.fillAmount = (float)m_hp / 10000;
+			hpslider.fillAmount = (float)m_hp / DataManager.MAX_HP_BASE;
 		} else if (m_teamID == 2 && m_hp != m_data.BlueBaseHP) {
 			m_hp = m_data.BlueBaseHP;
-			hpslider.fillAmount = (float)m_hp / 10000;
+			hpslider.fillAmount = (float)m_hp / DataManager.MAX_HP_BASE;
 		}
 	}
 }

@@ -258,18 +258,18 @@ public class BattlePanel : MonoBehaviour
 			}
 			switch (pkgStatus.robot.type) {
 			case (int)RobotType.INFANTRY:
-				if (m_data.MaxHP != 1500) {
-					m_data.MaxHP = 1500;
+				if (m_data.MaxHP != DataManager.MAX_HP_INFANTRY) {
+					m_data.MaxHP = DataManager.MAX_HP_INFANTRY;
 				}
 				break;
 			case (int)RobotType.HERO:
-				if (m_data.MaxHP != 5000) {
-					m_data.MaxHP = 5000;
+				if (m_data.MaxHP != DataManager.MAX_HP_HERO) {
+					m_data.MaxHP = DataManager.MAX_HP_HERO;
 				}
 				break;
 			case (int)RobotType.SAPPER:
-				if (m_data.MaxHP != 1500) {
-					m_data.MaxHP = 1500;
+				if (m_data.MaxHP != DataManager.MAX_HP_SAPPER) {
+					m_data.MaxHP = DataManager.MAX_HP_SAPPER;
 				}
 				break;
 			}

@@ -34,17 +34,17 @@ public class HorizontalHPSlider : UnityEngine.MonoBehaviour
             for (int i = 1; i <= 5; ++i)
             {
                 // A robot of type 2 counts 5000 max HP; every other type counts 1500.
-                if (m_data.RobotsType[i] != 2)
+                if (m_data.RobotsType[i] != (byte)RobotType.HERO)
                 {
-                    maxHP += 1500;
+                    maxHP += DataManager.MAX_HP_INFANTRY;
                 }
                 else
                 {
-                    maxHP += 5000;
+                    maxHP += DataManager.MAX_HP_HERO;
                 }
             }
             // The base adds 10000 max HP.
-            maxHP += 10000;
+            maxHP += DataManager.MAX_HP_BASE;
 
             for (int i = 1; i <= 5; ++i)
             {
@@ -56,16 +56,16 @@ public class HorizontalHPSlider : UnityEngine.MonoBehaviour
         {
             for (int i = 6; i <= 10; ++i)
             {
-                if (m_data.RobotsType[i] != 2)
+                if (m_data.RobotsType[i] != (byte)RobotType.HERO)
                 {
-                    maxHP += 1500;
+                    maxHP += DataManager.MAX_HP_INFANTRY;
                 }
                 else
                 {
-                    maxHP += 5000;
+                    maxHP += DataManager.MAX_HP_HERO;
                 }
             }
-            maxHP += 10000;
+            maxHP += DataManager.MAX_HP_BASE;
 
             for (int i = 6; i <= 10; ++i)
             {

@@ -134,7 +134,7 @@ public class LoginManager : MonoBehaviour
         package.robot_id = m_robotID;
         package.client_version = DataManager.Instance.ClientVersion;
 
-        DataManager.Instance.RobotType = 2;
+        DataManager.Instance.RobotType = (byte)RobotType.HERO;
         DataManager.Instance.RobotID = package.robot_id;
         // The team is derived from the ID here the same way the HUD does it: 5 or less is red (1),
         // otherwise blue (2).

@@ -87,8 +87,8 @@ public class ResultPanel : MonoBehaviour
 		textWinerDescription.text = WinReason[data.gameOverReason];
 		// Base HP is counted out of 10000, e.g. 7350 gives 7350 * 100 / 10000 = 73.5, shown as
 		// 73.5%.
-		textLeftBaseHp.text = string.Format("{0:N1}{1}", (m_data.hpRedBase * 100f) / 10000f, "%");
-		textRightBaseHp.text = string.Format("{0:N1}{1}", (m_data.hpBlueBase * 100f) / 10000f, "%");
+		textLeftBaseHp.text = string.Format("{0:N1}{1}", (m_data.hpRedBase * 100f) / DataManager.MAX_HP_BASE, "%");
+		textRightBaseHp.text = string.Format("{0:N1}{1}", (m_data.hpBlueBase * 100f) / DataManager.MAX_HP_BASE, "%");
 	}
 
 	// Use this for initialization
@@ -204,15 +204,15 @@ public class ResultPanel : MonoBehaviour
 	{
 		// Each step adds 1/200 of the target, e.g. 8000 HP adds 40 / 10000 = 0.004, about 200
 		// steps, and the last step can land slightly past the target.
-		if (imgRedBaseHp.fillAmount < Convert.ToSingle(m_data.hpRedBase) / Convert.ToSingle(10000))
+		if (imgRedBaseHp.fillAmount < (float)m_data.hpRedBase / DataManager.MAX_HP_BASE)
 		{
-			imgRedBaseHp.fillAmount += HPredbase / Convert.ToSingle(10000);
+			imgRedBaseHp.fillAmount += HPredbase / DataManager.MAX_HP_BASE;
 			hpTimer = 0;
 		}
 
-		if (imgBlueBaseHp.fillAmount < Convert.ToSingle(m_data.hpBlueBase) / Convert.ToSingle(10000))
+		if (imgBlueBaseHp.fillAmount < (float)m_data.hpBlueBase / DataManager.MAX_HP_BASE)
 		{
-			imgBlueBaseHp.fillAmount += HPbluebase / Convert.ToSingle(10000);
+			imgBlueBaseHp.fillAmount += HPbluebase / DataManager.MAX_HP_BASE;
 			hpTimer = 0;
 		}
 	}

@@ -87,12 +87,12 @@ public class ResultRobotInfo : MonoBehaviour
 		{
 			// Type 2 gets 5000, types 1 and 3 get 1500; any other type keeps the Inspector value
 			// of MAX_hp.
-			case 2:
-				MAX_hp = 5000;
+			case (byte)RobotType.HERO:
+				MAX_hp = DataManager.MAX_HP_HERO;
 				break;
-			case 1:
-			case 3:
-				MAX_hp = 1500;
+			case (byte)RobotType.INFANTRY:
+			case (byte)RobotType.SAPPER:
+				MAX_hp = DataManager.MAX_HP_INFANTRY;
 				break;
 			default:
 				break;
@@ -101,7 +101,7 @@ public class ResultRobotInfo : MonoBehaviour
 		m_currentHP = m_data.RobotsHP[RobotID];
 
 		//设置机器人的名字
-		if (m_robotType != 128)
+		if (m_robotType != (byte)RobotType.BASE)
 		{
 			if (RobotID >= 1 && RobotID <= 5)
 			{
@@ -121,9 +121,9 @@ public class ResultRobotInfo : MonoBehaviour
 	public void MoveHpToTarget(float hp, int MaxHp)
 	{
 		// Adds 1/200 of the robot's HP per step, so the bar fills in about 200 steps.
-		if (sliderHP.fillAmount < Convert.ToSingle(m_currentHP) / Convert.ToSingle(MaxHp))
+		if (sliderHP.fillAmount < (float)m_currentHP / MaxHp)
 		{
-			sliderHP.fillAmount += hp / Convert.ToSingle(MaxHp);
+			sliderHP.fillAmount += hp / MaxHp;
 			hpTimer = 0;
 		}
 

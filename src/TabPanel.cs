@@ -55,14 +55,14 @@ public class TabPanel : MonoBehaviour
             if (i == 0)
             {
                 robotInfo.robotID = 1;
-                robotInfo.robotType = 128;
+                robotInfo.robotType = (byte)RobotType.BASE;
             }
             else
             {
                 // Red robot IDs are 1 to 5, so red row 1 shares ID 1 with the red base and differs
                 // only by type.
                 robotInfo.robotID = (byte)i;
-                robotInfo.robotType = 1;
+                robotInfo.robotType = (byte)RobotType.INFANTRY;
             }
         }
 
@@ -76,13 +76,13 @@ public class TabPanel : MonoBehaviour
             if (i == 0)
             {
                 robotInfo.robotID = 2;
-                robotInfo.robotType = 128;
+                robotInfo.robotType = (byte)RobotType.BASE;
             }
             else
             {
                 // Blue robot IDs are 6 to 10, e.g. row 3 is ID 8.
                 robotInfo.robotID = (byte)(i + 5);
-                robotInfo.robotType = 1;
+                robotInfo.robotType = (byte)RobotType.INFANTRY;
             }
         }
     }

@@ -88,14 +88,14 @@ public class TabRobotInfo : MonoBehaviour
             {
                 m_hp = m_data.RedBaseHP;
                 // Base max HP is 10000: 2500 HP fills 0.25 of the bar.
-                sliderHP.fillAmount = (float)m_hp / 10000.0f;
-                textHP.text = m_hp + "/" + 10000;
+                sliderHP.fillAmount = (float)m_hp / DataManager.MAX_HP_BASE;
+                textHP.text = m_hp + "/" + DataManager.MAX_HP_BASE;
             }
             if (robotID == 2 && m_hp != m_data.BlueBaseHP)
             {
                 m_hp = m_data.BlueBaseHP;
-                sliderHP.fillAmount = (float)m_hp / 10000.0f;
-                textHP.text = m_hp + "/" + 10000;
+                sliderHP.fillAmount = (float)m_hp / DataManager.MAX_HP_BASE;
+                textHP.text = m_hp + "/" + DataManager.MAX_HP_BASE;
             }
         }
         else // 机器人的更新
@@ -113,16 +113,16 @@ public class TabRobotInfo : MonoBehaviour
                 switch (m_robotType)
                 {
                     case (byte)RobotType.HERO:
-                        sliderHP.fillAmount = (float)m_hp / 5000.0f;
-                        textHP.text = m_hp + "/" + 5000;
+                        sliderHP.fillAmount = (float)m_hp / DataManager.MAX_HP_HERO;
+                        textHP.text = m_hp + "/" + DataManager.MAX_HP_HERO;
                         break;
                     case (byte)RobotType.INFANTRY:
-                        sliderHP.fillAmount = (float)m_hp / 1500.0f;
-                        textHP.text = m_hp + "/" + 1500;
+                        sliderHP.fillAmount = (float)m_hp / DataManager.MAX_HP_INFANTRY;
+                        textHP.text = m_hp + "/" + DataManager.MAX_HP_INFANTRY;
                         break;
                     case (byte)RobotType.SAPPER:
-                        sliderHP.fillAmount = (float)m_hp / 1500.0f;
-                        textHP.text = m_hp + "/" + 1500;
+                        sliderHP.fillAmount = (float)m_hp / DataManager.MAX_HP_SAPPER;
+                        textHP.text = m_hp + "/" + DataManager.MAX_HP_SAPPER;
                         break;
 
                 }

@@ -39,11 +39,11 @@ public class TeamateHeadHP : MonoBehaviour
             RobotType Type = (RobotType)m_data.RobotsType[robotid];
             if (Type == RobotType.HERO)
             {
-                blood = 5000;
+                blood = DataManager.MAX_HP_HERO;
             }
             else
             {
-                blood = 1500;
+                blood = DataManager.MAX_HP_INFANTRY;
             }
 
             // HP above the type's full value fills past 1, and Image.fillAmount clamps that to 1.
