@@ -21,12 +21,12 @@ public class BaseHPSlider : MonoBehaviour
 	void Update () {
 		// Team 1 reads the red base and team 2 the blue one; any other team ID leaves the bar
 		// empty.
-		if (m_teamID == 1 && m_hp != m_data.RedBaseHP) {
+		if (m_teamID == TeamID.RED && m_hp != m_data.RedBaseHP) {
 			m_hp = m_data.RedBaseHP;
 			// For example, 2500 HP gives a fill of 0.25; the float cast keeps the division from
 			// truncating to zero.
 			hpslider.fillAmount = (float)m_hp / DataManager.MAX_HP_BASE;
-		} else if (m_teamID == 2 && m_hp != m_data.BlueBaseHP) {
+		} else if (m_teamID == TeamID.BLUE && m_hp != m_data.BlueBaseHP) {
 			m_hp = m_data.BlueBaseHP;
 			hpslider.fillAmount = (float)m_hp / DataManager.MAX_HP_BASE;
 		}

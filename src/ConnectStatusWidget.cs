@@ -40,11 +40,11 @@ public class ConnectStatusWidget : UnityEngine.MonoBehaviour
             m_LoginStatus = m_data.LoginStatus;
 
             // Statuses other than 0 and 1 leave the login icon as it was.
-            if (m_LoginStatus == 0)
+            if (m_LoginStatus == DataManager.LOGIN_STATUS_NORMAL)
             {
                 imgLoginSig.sprite = prefabImgDisconnect.GetComponent<Image>().sprite;
             }
-            else if (m_LoginStatus == 1)
+            else if (m_LoginStatus == DataManager.LOGIN_STATUS_LOGINED)
             {
                 imgLoginSig.sprite = prefabImgConnect.GetComponent<Image>().sprite;
             }

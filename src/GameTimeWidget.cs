@@ -21,7 +21,7 @@ public class GameTimeWidget : UnityEngine.MonoBehaviour
     {
         // Starting at 1 means a first TeamID of 1 causes no call, so the scene's initial image
         // must already show red.
-        m_teamID = 1;
+        m_teamID = TeamID.RED;
         m_seconds = 0;
         textTime.text = "0:00";
         m_data = DataManager.Instance;
@@ -42,11 +42,11 @@ public class GameTimeWidget : UnityEngine.MonoBehaviour
             if (m_teamID != m_data.TeamID)
             {
                 m_teamID = m_data.TeamID;
-                if (m_teamID == 1)
+                if (m_teamID == TeamID.RED)
                 {
                     SetTeamColor("red");
                 }
-                else if (m_teamID == 2)
+                else if (m_teamID == TeamID.BLUE)
                 {
                     SetTeamColor("blue");
                 }

@@ -68,7 +68,7 @@ public class HPSlider : UnityEngine.MonoBehaviour
 
     public void SetTeamColor(byte teamID)
     {
-        if (teamID == 1)//红队
+        if (teamID == TeamID.RED)//红队
         {
             imgNowHP.color = colorRed;
         }

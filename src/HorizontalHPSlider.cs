@@ -29,7 +29,7 @@ public class HorizontalHPSlider : UnityEngine.MonoBehaviour
     {
         int maxHP = 0;
         int nowHP = 0;
-        if (teamID == 1)
+        if (teamID == TeamID.RED)
         {
             for (int i = 1; i <= 5; ++i)
             {
@@ -52,7 +52,7 @@ public class HorizontalHPSlider : UnityEngine.MonoBehaviour
             }
             nowHP += m_data.RedBaseHP;
         }
-        else if (teamID == 2)
+        else if (teamID == TeamID.BLUE)
         {
             for (int i = 6; i <= 10; ++i)
             {

@@ -82,7 +82,7 @@ public class LoginManager : MonoBehaviour
             m_time = 0;
             if (m_bManual == false)
             {
-                if (m_data.LoginStatus == 0)
+                if (m_data.LoginStatus == DataManager.LOGIN_STATUS_NORMAL)
                 {
                     LoginByConfig();
                 }
@@ -140,11 +140,11 @@ public class LoginManager : MonoBehaviour
         // otherwise blue (2).
         if (DataManager.Instance.RobotID <= 5)
         {
-            DataManager.Instance.TeamID = 1;
+            DataManager.Instance.TeamID = TeamID.RED;
         }
         else
         {
-            DataManager.Instance.TeamID = 2;
+            DataManager.Instance.TeamID = TeamID.BLUE;
         }
 
         //Client端向Server发送ID和name
@@ -172,19 +172,19 @@ public class LoginManager : MonoBehaviour
         common_package_t pkgCommon = (common_package_t)NetManager.Instance.BytesToStruct(package, 0, typeof(common_package_t));
         pkg_login_reply_t pkgLogin = (pkg_login_reply_t)NetManager.Instance.BytesToStruct(package, offset, typeof(pkg_login_reply_t));
 
-        if (pkgLogin.result == 0)
+        if (pkgLogin.result == LoginResult.LOGIN_OK)
         {
             Debug.Log("Login : Success");
             NetManager.Instance.StartListenUDPPort();
             // Only a result of 0 sets LoginStatus to 1; failures leave it at 0, so Update tries
             // again.
-            m_data.LoginStatus = 1;
+            m_data.LoginStatus = DataManager.LOGIN_STATUS_LOGINED;
         }
-        else if (pkgLogin.result == 1)
+        else if (pkgLogin.result == LoginResult.LOGIN_ALREADY_EXISTS)
         {
             Debug.Log("Login : Failed With Already Exists");
         }
-        else if (pkgLogin.result == 2)
+        else if (pkgLogin.result == LoginResult.LOGIN_PERMISSION_DENIED)
         {
             Debug.Log("Login : Failed With Server Denied");
         }
@@ -202,6 +202,6 @@ public class LoginManager : MonoBehaviour
     {
         NetManager.Instance.CloseConnect();
         NetManager.Instance.StopListenUDPPort();
-        m_data.LoginStatus = 0;
+        m_data.LoginStatus = DataManager.LOGIN_STATUS_NORMAL;
     }
 }

@@ -12,7 +12,7 @@ public class LoginWidget : MonoBehaviour
     public Image imgSig;
 
     // RUNTIME VARIABLE
-    int m_loginState = 0;
+    int m_loginState = DataManager.LOGIN_STATUS_NORMAL;
 
     // MANAGER
     DataManager m_data;
@@ -56,14 +56,14 @@ public class LoginWidget : MonoBehaviour
         {
             m_loginState = m_data.LoginStatus;
 
-            if (m_loginState == 0)
+            if (m_loginState == DataManager.LOGIN_STATUS_NORMAL)
             {
                 imgSig.color = Color.white;
                 btnLogin.transform.Find("Text").GetComponent<Text>().text = "Login";
                 dropRobotID.interactable = true;
                 inputRobotName.interactable = true;
             }
-            else if (m_loginState == 1)
+            else if (m_loginState == DataManager.LOGIN_STATUS_LOGINED)
             {
                 btnLogin.transform.Find("Text").GetComponent<Text>().text = "Logout";
                 imgSig.color = Color.green;

@@ -73,7 +73,7 @@ public class MapPillar : MonoBehaviour
                     selfImage.sprite = pillarMgr.spRed;
                     // TeamID 1 is red, matching the red-side ranges used in LoginManager and
                     // MapPlayer.
-                    if (m_data.TeamID == 1)
+                    if (m_data.TeamID == TeamID.RED)
                     {
                         AddShieldBuff();
                         {
@@ -90,7 +90,7 @@ public class MapPillar : MonoBehaviour
                 case 5:     // 蓝方占领
                     selfImage.color = Color.white;
                     selfImage.sprite = pillarMgr.spBlue;
-                    if (m_data.TeamID == 1)
+                    if (m_data.TeamID == TeamID.RED)
                     {
                         string msg = string.Format("敌方占领{0}号机关立柱", pillarID);
                         ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { msg, 1 });
@@ -125,7 +125,7 @@ public class MapPillar : MonoBehaviour
     void AddShieldBuff()
     {
         int enemyStatus = -1;
-        if (m_data.TeamID == 1)
+        if (m_data.TeamID == TeamID.RED)
         {
             enemyStatus = 4;
         }

@@ -106,14 +106,14 @@ public class MapPlayerManager : MonoBehaviour
                 // does not show the enemy.
                 if (SpiritEnable == false)      // 支援不可用，处于干扰状态
                 {
-                    if (DataManager.Instance.TeamID == 1)
+                    if (DataManager.Instance.TeamID == TeamID.RED)
                     {
                         if (i > 5)      // 敌方
                         {
                             players[i].SetActive(false);    //隐藏
                         }
                     }
-                    else if (DataManager.Instance.TeamID == 2)
+                    else if (DataManager.Instance.TeamID == TeamID.BLUE)
                     {
                         if (i < 6)      // 敌方
                         {
@@ -199,7 +199,7 @@ public class MapPlayerManager : MonoBehaviour
             m_BattblePanel.buffWidget.RemoveBuff(5);
         }
         
-        if (DataManager.Instance.TeamID == 1) // 我方 蓝色信号
+        if (DataManager.Instance.TeamID == TeamID.RED) // 我方 蓝色信号
         {
             for (int i = 6; i <= 10; i++)   //蓝色信号干扰
             {
@@ -209,7 +209,7 @@ public class MapPlayerManager : MonoBehaviour
                 }
             }
         }
-        else if (DataManager.Instance.TeamID == 2) // 敌方    红色信号
+        else if (DataManager.Instance.TeamID == TeamID.BLUE) // 敌方    红色信号
         {
             for (int i = 1; i <= 5; i++)    //红色信号干扰
             {

@@ -83,7 +83,7 @@ public class ResultPanel : MonoBehaviour
 		textGameOrder.text = OrderName[data.gameOrder - 1];
 
 		// winner 1 is red, 2 blue, 255 a draw; anything else shows No Data.
-		textWinerName.text = data.winner == 255 ? "平局" : data.winner == 1 ? "红方获胜" : data.winner == 2 ? "蓝方获胜" : "No Data";
+		textWinerName.text = data.winner == 255 ? "平局" : data.winner == TeamID.RED ? "红方获胜" : data.winner == TeamID.BLUE ? "蓝方获胜" : "No Data";
 		textWinerDescription.text = WinReason[data.gameOverReason];
 		// Base HP is counted out of 10000, e.g. 7350 gives 7350 * 100 / 10000 = 73.5, shown as
 		// 73.5%.
@@ -138,7 +138,7 @@ public class ResultPanel : MonoBehaviour
 		GameObject.Instantiate(prefabLeftLogo, transGridLeftLogo, false);
 		GameObject.Instantiate(prefabRightLogo, transGridRightLogo, false);
 
-		if (m_data.winner == 1)
+		if (m_data.winner == TeamID.RED)
 		{
 			// A second copy of the winner's logo is moved into this round's slot and animated from
 			// where it lands to the slot's origin.
@@ -157,7 +157,7 @@ public class ResultPanel : MonoBehaviour
 
 			obj.GetComponent<TransitionalObject>().TriggerTransition();
 		}
-		else if (m_data.winner == 2)
+		else if (m_data.winner == TeamID.BLUE)
 		{
 			GameObject obj = GameObject.Instantiate(prefabRightLogo, transGridRightLogo, false);
 			obj.transform.parent = imgTrans[m_data.gameOrder - 1];
@@ -183,18 +183,18 @@ public class ResultPanel : MonoBehaviour
 			{
 				break;
 			}
-			if (m_data.HistoryGameResInfo[i] == 1)
+			if (m_data.HistoryGameResInfo[i] == TeamID.RED)
 			{
 
 				GameObject obj = GameObject.Instantiate(prefabLeftLogo, imgTrans[i], false);
 				obj.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 			}
-			else if (m_data.HistoryGameResInfo[i] == 2)
+			else if (m_data.HistoryGameResInfo[i] == TeamID.BLUE)
 			{
 				GameObject obj = GameObject.Instantiate(prefabRightLogo, imgTrans[i], false);
 				obj.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 			}
-			else if (m_data.HistoryGameResInfo[i] == 3)
+			else if (m_data.HistoryGameResInfo[i] == TeamID.DRAW)
 			{
 			}
 		}

@@ -17,7 +17,7 @@ public class RobomasterSig : MonoBehaviour
     public void SetTeamColor(int teamID)
     {
         // Any teamID other than 1 shows the blue colour.
-        if (teamID == 1)
+        if (teamID == TeamID.RED)
         {
             imgSig.color = colorRed;
         }

@@ -38,7 +38,7 @@ public class WarningPanel : MonoBehaviour {
     public void SetTeamColor(int teamID)
     {
         // Any team ID other than 1 is shown blue.
-        if (teamID == 1)    // 红队
+        if (teamID == TeamID.RED)    // 红队
         {
             textWarning.color = colorRed;
             textLevel.color = colorRed;
