@@ -303,9 +303,9 @@ public class BattlePanel : MonoBehaviour
 						hitHintWidget.PlayHitEffect(hpChgEvent.id);
 					}
 				} else if (hpChgEvent.type == HPChangeType.HPCHANGE_LOWHP_UP) {
-					buffWidget.AddBuff(3, string.Empty);
+					buffWidget.AddBuff(DataManager.BUFFID_BLOOD_SAPPER, string.Empty);
 				} else if (hpChgEvent.type == HPChangeType.HPCHANGE_OUTPOST_UP) {
-					buffWidget.AddBuff(2, string.Empty);
+					buffWidget.AddBuff(DataManager.BUFFID_BLOOD_RFID, string.Empty);
 				} else if (hpChgEvent.type == HPChangeType.HPCHANGE_SPEED_OVER) {	// 超速
 					warningWidget.Play ("OverSpeed");
 				} else if (hpChgEvent.type == HPChangeType.HPCHANGE_MARKER_OVER) {	// 超频
@@ -458,7 +458,7 @@ public class BattlePanel : MonoBehaviour
 				go.transform.SetSiblingIndex (1);
 			}
 		} else {
-			msgWidget.AddMessage ("敌方被警告", 1);
+			msgWidget.AddMessage ("敌方被警告", MessageWidget.COLOR_RED);
 		}
 	}
 
@@ -512,36 +512,36 @@ public class BattlePanel : MonoBehaviour
 			if (TriggerEvt.id != m_data.TeamID)
 				return;
 			if (TriggerEvt.data != 0) {
-				buffWidget.AddBuff (6, string.Empty);
+				buffWidget.AddBuff (DataManager.BUFFID_BULLET_BONUS, string.Empty);
 			}
 			break;
 		case TriggerType.TRIGGER_SHORTCUT:
 			break;
 		case TriggerType.TRIGGER_BUFF:
-			// A nonzero remainTime means the buff was gained; zero removes our buff 7.
+			// A nonzero remainTime means the buff was gained; zero removes our big rune buff.
 			if (TriggerEvt.id != m_data.TeamID) {
 				if (TriggerEvt.remainTime != 0)
-					msgWidget.AddMessage ("敌方获得大符", 1);
+					msgWidget.AddMessage ("敌方获得大符", MessageWidget.COLOR_RED);
 			} else {
 				if (TriggerEvt.remainTime != 0) {
-					msgWidget.AddMessage ("我方获得大符", 2);
-					buffWidget.AddBuff (7, string.Empty);
+					msgWidget.AddMessage ("我方获得大符", MessageWidget.COLOR_GREEN);
+					buffWidget.AddBuff (DataManager.BUFFID_BIG_RUNE, string.Empty);
 				} else {
-					buffWidget.RemoveBuff (7);
+					buffWidget.RemoveBuff (DataManager.BUFFID_BIG_RUNE);
 				}
 			}
 			break;
 		case TriggerType.TRIGGER_PILLAR:
-			// A nonzero data value means the pillar was taken; zero removes our buff 1.
+			// A nonzero data value means the pillar was taken; zero removes our airport blood buff.
 			if (TriggerEvt.id != m_data.TeamID) {
 				if (TriggerEvt.data != 0)
-					msgWidget.AddMessage ("敌方占领神符立柱", 1);
+					msgWidget.AddMessage ("敌方占领神符立柱", MessageWidget.COLOR_RED);
 			} else {
 				if (TriggerEvt.data != 0) {
-					msgWidget.AddMessage ("我方占领神符立柱", 2);
-					buffWidget.AddBuff (1, string.Empty);
+					msgWidget.AddMessage ("我方占领神符立柱", MessageWidget.COLOR_GREEN);
+					buffWidget.AddBuff (DataManager.BUFFID_BLOOD_AIRPORT, string.Empty);
 				} else {
-					buffWidget.RemoveBuff (1);
+					buffWidget.RemoveBuff (DataManager.BUFFID_BLOOD_AIRPORT);
 				}
 			}
 			break;

@@ -52,36 +52,36 @@ public class BuffWidget : MonoBehaviour
         // default look.
         switch (buffID)
         {
-            case 1://红血 机场
+            case DataManager.BUFFID_BLOOD_AIRPORT://红血 机场
                 buff.imgBack.color = m_colorAddBlood;
                 buff.imgBuff.sprite = prefabImgBuff[0].GetComponent<Image>().sprite;
                 break;
-            case 2:
+            case DataManager.BUFFID_BLOOD_RFID:
                 buff.imgBack.color = m_colorAddBlood;
                 buff.imgBuff.sprite = prefabImgBuff[1].GetComponent<Image>().sprite;
                 // IDs 2 and 3 remove themselves after 2 seconds, and ID 6 after 5; the other IDs
                 // stay until RemoveBuff or ClearAll.
                 StartCoroutine(BuffTimeDown(buff, 2));
                 break;
-            case 3:
+            case DataManager.BUFFID_BLOOD_SAPPER:
                 buff.imgBack.color = m_colorAddBlood;
                 buff.imgBuff.sprite = prefabImgBuff[2].GetComponent<Image>().sprite;
                 StartCoroutine(BuffTimeDown(buff, 2));
                 break;
-            case 4:
+            case DataManager.BUFFID_SHIELD:
                 buff.imgBack.color = m_colorShild;
                 buff.imgBuff.sprite = prefabImgBuff[3].GetComponent<Image>().sprite;
                 break;
-            case 5:
+            case DataManager.BUFFID_SPIRIT_BONUS:
                 buff.imgBack.color = m_colorBonus;
                 buff.imgBuff.sprite = prefabImgBuff[4].GetComponent<Image>().sprite;
                 break;
-            case 6:
+            case DataManager.BUFFID_BULLET_BONUS:
                 buff.imgBack.color = m_colorBonus;
                 buff.imgBuff.sprite = prefabImgBuff[5].GetComponent<Image>().sprite;
                 StartCoroutine(BuffTimeDown(buff, 5));
                 break;
-            case 7:
+            case DataManager.BUFFID_BIG_RUNE:
                 buff.imgBack.color = m_colorBigRune;
                 buff.imgBuff.sprite = prefabImgBuff[6].GetComponent<Image>().sprite;
                 break;

@@ -74,25 +74,25 @@ public class DebugWidget : UnityEngine.MonoBehaviour
         int index = UnityEngine.Random.Range(1, 4);
 
         string content = string.Empty;
-        // The team passed to AddMessage is 2 for our side, 1 for the enemy and 0 for neutral.
-        int team = 0;
+        // Our side's messages are green, the enemy's red and neutral ones white.
+        int color = MessageWidget.COLOR_WHITE;
         switch (index)
         {
             case 1:
                 content = "我方获得大符";
-                team = 2;
+                color = MessageWidget.COLOR_GREEN;
                 break;
             case 2:
                 content = "敌方获得神符立柱";
-                team = 1;
+                color = MessageWidget.COLOR_RED;
                 break;
             case 3:
                 content = "大神符可激活";
-                team = 0;
+                color = MessageWidget.COLOR_WHITE;
                 break;
         }
 
-        battlePanel.msgWidget.AddMessage(content, team);
+        battlePanel.msgWidget.AddMessage(content, color);
     }
 
     private void OnWarningTest()
@@ -104,7 +104,7 @@ public class DebugWidget : UnityEngine.MonoBehaviour
 
     private void OnSelfGetAttack()
     {
-        battlePanel.msgWidget.AddMessage("我方获得大符", 2);
+        battlePanel.msgWidget.AddMessage("我方获得大符", MessageWidget.COLOR_GREEN);
     }
 
     /// <summary>
@@ -155,37 +155,37 @@ public class DebugWidget : UnityEngine.MonoBehaviour
     /// </summary>
     private void OnBloodAirport()
     {
-        battlePanel.buffWidget.AddBuff(1);
+        battlePanel.buffWidget.AddBuff(DataManager.BUFFID_BLOOD_AIRPORT);
     }
 
     private void OnBloodRFID()
     {
-        battlePanel.buffWidget.AddBuff(2);
+        battlePanel.buffWidget.AddBuff(DataManager.BUFFID_BLOOD_RFID);
     }
 
     private void OnBloodSapper()
     {
-        battlePanel.buffWidget.AddBuff(3);
+        battlePanel.buffWidget.AddBuff(DataManager.BUFFID_BLOOD_SAPPER);
     }
 
     private void OnBullet()
     {
-        battlePanel.buffWidget.AddBuff(6);
+        battlePanel.buffWidget.AddBuff(DataManager.BUFFID_BULLET_BONUS);
     }
 
     private void OnSpirit()
     {
-        battlePanel.buffWidget.AddBuff(5);
+        battlePanel.buffWidget.AddBuff(DataManager.BUFFID_SPIRIT_BONUS);
     }
 
     private void OnShield()
     {
-        battlePanel.buffWidget.AddBuff(4);
+        battlePanel.buffWidget.AddBuff(DataManager.BUFFID_SHIELD);
     }
 
     private void OnAttack()
     {
-        battlePanel.buffWidget.AddBuff(7);
+        battlePanel.buffWidget.AddBuff(DataManager.BUFFID_BIG_RUNE);
     }
 
     private void OnAddPower()
@@ -201,7 +201,7 @@ public class DebugWidget : UnityEngine.MonoBehaviour
 
     private void OnEnemyGetAttack()
     {
-        battlePanel.msgWidget.AddMessage("敌方获得大符", 1);
+        battlePanel.msgWidget.AddMessage("敌方获得大符", MessageWidget.COLOR_RED);
         
     }
 

@@ -41,11 +41,11 @@ public class MapAirport : UnityEngine.MonoBehaviour
             m_curStatus = airportStatus[airportID];
             switch (m_curStatus)
             {
-                case 0:
+                case AIRPORTSTATUS.INACTIVE:
                     selfImage.color = colorClear;
                     break;
 
-                case 1:
+                case AIRPORTSTATUS.AVAILABLE:
                     selfImage.color = colorWait;
 					string strHint = string.Empty;
 					// ID 0 is the red side and any other ID is the blue side.
@@ -58,15 +58,15 @@ public class MapAirport : UnityEngine.MonoBehaviour
 						strHint = "蓝方神符立柱可激活";
 					}
 					// Status 1 pops a hint once each time it is entered.
-					ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { strHint, 0 });
+					ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { strHint, MessageWidget.COLOR_WHITE });
                     break;
 
-                case 2:
+                case AIRPORTSTATUS.ACTIVATING:
                     selfImage.color = colorWait;
                     selfTrans.TriggerTransition();
                     break;
 
-                case 3:
+                case AIRPORTSTATUS.ACHIEVED:
                     selfImage.color = colorActive;
                     break;
 
@@ -77,7 +77,7 @@ public class MapAirport : UnityEngine.MonoBehaviour
 
             // Only status 2 keeps the transition playing; every other status stops it and resets
             // it to the start.
-            if (m_curStatus != 2)
+            if (m_curStatus != AIRPORTSTATUS.ACTIVATING)
             {
                 selfTrans.Stop();
                 selfTrans.JumpToStart();

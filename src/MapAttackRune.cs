@@ -29,38 +29,38 @@ public class MapAttackRune : UnityEngine.MonoBehaviour
         // The frame spins at 60 degrees per second whether or not it is visible.
         imgFrame.transform.Rotate(new Vector3(0, 0, 60 * Time.deltaTime));
 
-        int status = 0;
-        if ((attackStatus[0] == 2 || attackStatus[1] == 2))
+        int status = ATTACKRUNE_STATUS.DISABLE;
+        if ((attackStatus[0] == ATTACKRUNE_STATUS.ACTIVING || attackStatus[1] == ATTACKRUNE_STATUS.ACTIVING))
         {
-            status = 2;
+            status = ATTACKRUNE_STATUS.ACTIVING;
         }
-        else if (attackStatus[0] == 1 && attackStatus[1] == 1)
+        else if (attackStatus[0] == ATTACKRUNE_STATUS.WAITACTIVE && attackStatus[1] == ATTACKRUNE_STATUS.WAITACTIVE)
         {
-            status = 1;
+            status = ATTACKRUNE_STATUS.WAITACTIVE;
         }
-        else if (attackStatus[0] == 3 || attackStatus[1] == 3)
+        else if (attackStatus[0] == ATTACKRUNE_STATUS.ACTIVE || attackStatus[1] == ATTACKRUNE_STATUS.ACTIVE)
         {
-            status = 3;
+            status = ATTACKRUNE_STATUS.ACTIVE;
         }
         else
         {
-            status = 0;
+            status = ATTACKRUNE_STATUS.DISABLE;
         }
 
         if (m_curStatus != status)
         {
             m_curStatus = status;
-            if (m_curStatus == 2)
+            if (m_curStatus == ATTACKRUNE_STATUS.ACTIVING)
             {
                 ShowAttackRune();
                 PlayScaleAnimation();
             }
-            else if (m_curStatus == 1)
+            else if (m_curStatus == ATTACKRUNE_STATUS.WAITACTIVE)
             {
                 StopScaleAnimation();
                 ShowAttackRune();
                 // The hint pops each time the combined status enters 1.
-                ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { "大符可激活", 0 });
+                ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { "大符可激活", MessageWidget.COLOR_WHITE });
             }
             else
             {

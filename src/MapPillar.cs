@@ -55,7 +55,7 @@ public class MapPillar : MonoBehaviour
                     selfImage.sprite = pillarMgr.spGreen;
                     {
                         string msg = string.Format("{0}号机关立柱可激活", pillarID);
-                        ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { msg, 0 });
+                        ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { msg, MessageWidget.COLOR_WHITE });
                     }
                     break;
                 case 2:     // 我方激活中
@@ -78,13 +78,13 @@ public class MapPillar : MonoBehaviour
                         AddShieldBuff();
                         {
                             string msg = string.Format("我方占领{0}号机关立柱", pillarID);
-                            ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { msg, 2 });
+                            ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { msg, MessageWidget.COLOR_GREEN });
                         }
                     }
                     else
                     {
                         string msg = string.Format("敌方占领{0}号机关立柱", pillarID);
-                        ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { msg, 1 });
+                        ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { msg, MessageWidget.COLOR_RED });
                     }
                     break;
                 case 5:     // 蓝方占领
@@ -93,13 +93,13 @@ public class MapPillar : MonoBehaviour
                     if (m_data.TeamID == TeamID.RED)
                     {
                         string msg = string.Format("敌方占领{0}号机关立柱", pillarID);
-                        ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { msg, 1 });
+                        ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { msg, MessageWidget.COLOR_RED });
                     }
                     else
                     {
                         AddShieldBuff();
                         string msg = string.Format("我方占领{0}号机关立柱", pillarID);
-                        ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { msg, 2 });
+                        ThreadPool.MainLoop.SendMessage(MsgID.UI_SHOW_MESSAGE, new object[] { msg, MessageWidget.COLOR_GREEN });
                     }
                     break;
                 default:        // unknow
@@ -119,7 +119,7 @@ public class MapPillar : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds buff 4 with a percentage of 10 per pillar held by the other team, counted over all 6
+    /// Adds the shield buff with a percentage of 10 per pillar held by the other team, counted over all 6
     /// pillars; for example, 2 enemy pillars give "20%".
     /// </summary>
     void AddShieldBuff()
@@ -142,6 +142,6 @@ public class MapPillar : MonoBehaviour
             }
         }
 
-        pillarMgr.buffWidget.AddBuff(4, "" + (num * 10) + "%");
+        pillarMgr.buffWidget.AddBuff(DataManager.BUFFID_SHIELD, "" + (num * 10) + "%");
     }
 }

@@ -191,12 +191,12 @@ public class MapPlayerManager : MonoBehaviour
     {
         if (bVisible)
         {
-            // Buff 5 is shown while enemy icons are visible and removed while they are hidden.
-            m_BattblePanel.buffWidget.AddBuff(5, "");
+            // The spirit buff is shown while enemy icons are visible and removed while they are hidden.
+            m_BattblePanel.buffWidget.AddBuff(DataManager.BUFFID_SPIRIT_BONUS, "");
         }
         else
         {
-            m_BattblePanel.buffWidget.RemoveBuff(5);
+            m_BattblePanel.buffWidget.RemoveBuff(DataManager.BUFFID_SPIRIT_BONUS);
         }
         
         if (DataManager.Instance.TeamID == TeamID.RED) // 我方 蓝色信号

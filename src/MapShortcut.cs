@@ -42,7 +42,7 @@ public class MapShortcut : MonoBehaviour
         {
             m_shotway = m_data.ShortWayStatus[shotWayID];
 
-            if (m_shotway == 1)
+            if (m_shotway == SHORTCUT_STATUS.AVAILABLE)
             {
                 StartAnimation();
             }
