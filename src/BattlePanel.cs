@@ -499,8 +499,8 @@ public class BattlePanel : MonoBehaviour
 		int uLen = NetManager.Instance.GetUDPHeaderLen ();
 		common_package_t package = (common_package_t)NetManager.Instance.BytesToStruct (bypackage, 0, typeof(common_package_t));
 
-		trigger_event_t TriggerEvt = (trigger_event_t)NetManager.Instance.BytesToStruct(bypackage, uLen, typeof(trigger_event_t));
-		switch (TriggerEvt.buff_type) {
+		trigger_event_t triggerEvt = (trigger_event_t)NetManager.Instance.BytesToStruct(bypackage, uLen, typeof(trigger_event_t));
+		switch (triggerEvt.buff_type) {
 		case TriggerType.TRIGGER_ATTACK:
 			break;
 		case TriggerType.TRIGGER_OVER_HEAT:
@@ -509,9 +509,9 @@ public class BattlePanel : MonoBehaviour
 			break;
 		case TriggerType.TRIGGER_GOLD_COIN:
 			// Gold coin events count only for our own team.
-			if (TriggerEvt.id != m_data.TeamID)
+			if (triggerEvt.id != m_data.TeamID)
 				return;
-			if (TriggerEvt.data != 0) {
+			if (triggerEvt.data != 0) {
 				buffWidget.AddBuff (DataManager.BUFFID_BULLET_BONUS, string.Empty);
 			}
 			break;
@@ -519,11 +519,11 @@ public class BattlePanel : MonoBehaviour
 			break;
 		case TriggerType.TRIGGER_BUFF:
 			// A nonzero remainTime means the buff was gained; zero removes our big rune buff.
-			if (TriggerEvt.id != m_data.TeamID) {
-				if (TriggerEvt.remainTime != 0)
+			if (triggerEvt.id != m_data.TeamID) {
+				if (triggerEvt.remainTime != 0)
 					msgWidget.AddMessage ("敌方获得大符", MessageWidget.COLOR_RED);
 			} else {
-				if (TriggerEvt.remainTime != 0) {
+				if (triggerEvt.remainTime != 0) {
 					msgWidget.AddMessage ("我方获得大符", MessageWidget.COLOR_GREEN);
 					buffWidget.AddBuff (DataManager.BUFFID_BIG_RUNE, string.Empty);
 				} else {
@@ -533,11 +533,11 @@ public class BattlePanel : MonoBehaviour
 			break;
 		case TriggerType.TRIGGER_PILLAR:
 			// A nonzero data value means the pillar was taken; zero removes our airport blood buff.
-			if (TriggerEvt.id != m_data.TeamID) {
-				if (TriggerEvt.data != 0)
+			if (triggerEvt.id != m_data.TeamID) {
+				if (triggerEvt.data != 0)
 					msgWidget.AddMessage ("敌方占领神符立柱", MessageWidget.COLOR_RED);
 			} else {
-				if (TriggerEvt.data != 0) {
+				if (triggerEvt.data != 0) {
 					msgWidget.AddMessage ("我方占领神符立柱", MessageWidget.COLOR_GREEN);
 					buffWidget.AddBuff (DataManager.BUFFID_BLOOD_AIRPORT, string.Empty);
 				} else {

@@ -6,12 +6,12 @@ using UnityEngine;
 /// </summary>
 public class FireInfo
 {
-    public int i;
-    public Transform pos1;
+    public int prefabIndex;
+    public Transform parent;
 
-    public FireInfo(int _i, Transform _pos1) {
-        i = _i;
-        pos1 = _pos1;
+    public FireInfo(int _prefabIndex, Transform _parent) {
+        prefabIndex = _prefabIndex;
+        parent = _parent;
     }
 }
 
@@ -100,8 +100,8 @@ public class FireworksFactory
 
     public void PlaySingleFireworks(object _obj) {
         FireInfo fireinfo = (FireInfo)_obj;
-        // i must be a valid index into the firework list.
-        GameObject.Instantiate(m_ListFireworks[fireinfo.i], fireinfo.pos1, false);
+        // prefabIndex must be a valid index into the firework list.
+        GameObject.Instantiate(m_ListFireworks[fireinfo.prefabIndex], fireinfo.parent, false);
 
     }
 

@@ -38,19 +38,18 @@ public class NetManager
 
 	public string GetLocalIP()
 	{
-		string temp = string.Empty;
+		string localIP = string.Empty;
 		// If there are several IPv4 addresses the last one wins. If there are none, the result is
 		// empty.
-		IPAddress[] Ips = Dns.GetHostEntry(Dns.GetHostName()).AddressList;
-		foreach (IPAddress ip in Ips)
+		IPAddress[] ips = Dns.GetHostEntry(Dns.GetHostName()).AddressList;
+		foreach (IPAddress ip in ips)
 		{
-			// "InterNetwork" is the AddressFamily name for IPv4.
-			if (ip.AddressFamily.ToString() == "InterNetwork")
+			if (ip.AddressFamily == AddressFamily.InterNetwork)
 			{
-				temp = ip.ToString();
+				localIP = ip.ToString();
 			}
 		}
-		return temp;
+		return localIP;
 	}
 	
 	//结构体转为byte[]

@@ -103,7 +103,7 @@ public class NetThread : WorkerThread
 		m_bConnecting = false;
 	}
 
-	private void OnStartConnect(String IpAddr, int port)
+	private void OnStartConnect(String ipAddr, int port)
 	{
 		try
 		{
@@ -120,7 +120,7 @@ public class NetThread : WorkerThread
 			}
 
 			m_tcpclient = new TcpClient();
-			m_tcpclient.BeginConnect(IpAddr, port, OnConnectCallback, null);
+			m_tcpclient.BeginConnect(ipAddr, port, OnConnectCallback, null);
 
 			m_bConnecting = true;
 		}

@@ -54,19 +54,19 @@ public class StructFactory
 	{		
 		int len = Marshal.SizeOf(type);
 
-		byte[] test = new byte[len];
+		byte[] zeroBytes = new byte[len];
 		
-		Array.Clear(test,0,len);
+		Array.Clear(zeroBytes,0,len);
 
-		IntPtr testIntPtr = Marshal.AllocHGlobal(len);
+		IntPtr structPtr = Marshal.AllocHGlobal(len);
 		
-		Marshal.Copy(test, 0, testIntPtr, len);
+		Marshal.Copy(zeroBytes, 0, structPtr, len);
 
-		object result = Marshal.PtrToStructure(testIntPtr, type);
+		object result = Marshal.PtrToStructure(structPtr, type);
 
 		// PtrToStructure has already copied the data into a managed object, so the buffer can be
 		// freed before returning.
-		Marshal.FreeHGlobal(testIntPtr);
+		Marshal.FreeHGlobal(structPtr);
 
 		return result;
 	}

@@ -35,19 +35,19 @@ public class TeamateHeadHP : MonoBehaviour
         {
             m_hp = m_data.RobotsHP[robotid];
 
-            int blood = 0;
-            RobotType Type = (RobotType)m_data.RobotsType[robotid];
-            if (Type == RobotType.HERO)
+            int maxHP = 0;
+            RobotType type = (RobotType)m_data.RobotsType[robotid];
+            if (type == RobotType.HERO)
             {
-                blood = DataManager.MAX_HP_HERO;
+                maxHP = DataManager.MAX_HP_HERO;
             }
             else
             {
-                blood = DataManager.MAX_HP_INFANTRY;
+                maxHP = DataManager.MAX_HP_INFANTRY;
             }
 
             // HP above the type's full value fills past 1, and Image.fillAmount clamps that to 1.
-            hpslider.fillAmount = ((float)m_hp / (float)blood);
+            hpslider.fillAmount = ((float)m_hp / (float)maxHP);
 
             if (m_hp == 0)
             {

@@ -9,8 +9,8 @@ public class TextShowEnemy : MonoBehaviour
         
     }
 
-    private string m_str1;
-    private string m_str2;
+    private string m_olderLine;
+    private string m_newerLine;
 	// Use this for initialization
 	void Start ()
     {
@@ -22,8 +22,8 @@ public class TextShowEnemy : MonoBehaviour
     /// </summary>
     public void AddText(string str)
     {
-        m_str1 = m_str2;
-        m_str2 = str;
-        textShowEnemy.text = m_str1 + "\n" + m_str2;
+        m_olderLine = m_newerLine;
+        m_newerLine = str;
+        textShowEnemy.text = m_olderLine + "\n" + m_newerLine;
     }
 }
