@@ -166,8 +166,8 @@ public class BattlePanel : MonoBehaviour
 
 	private void SendHeartPackage()
 	{
-        // A heartbeat is a header-only packet with no payload. The sender ID
-        // is RobotID minus 1, so robot 1 is sent as 0.
+        // A heartbeat is a header-only packet with no payload. The sender ID is RobotID minus 1, so
+        // robot 1 is sent as 0.
         common_package_t package = new common_package_t();
         package.receiver_id = 0;
         package.sender_id = (byte)(m_data.RobotID - 1);

@@ -119,8 +119,8 @@ public class MapPillar : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds the shield buff with a percentage of 10 per pillar held by the other team, counted over all 6
-    /// pillars; for example, 2 enemy pillars give "20%".
+    /// Adds the shield buff with a percentage of 10 per pillar held by the other team, counted over
+    /// all 6 pillars; for example, 2 enemy pillars give "20%".
     /// </summary>
     void AddShieldBuff()
     {

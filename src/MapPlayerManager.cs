@@ -191,7 +191,8 @@ public class MapPlayerManager : MonoBehaviour
     {
         if (bVisible)
         {
-            // The spirit buff is shown while enemy icons are visible and removed while they are hidden.
+            // The spirit buff is shown while enemy icons are visible and removed while they are
+            // hidden.
             m_BattblePanel.buffWidget.AddBuff(DataManager.BUFFID_SPIRIT_BONUS, "");
         }
         else

@@ -15,8 +15,8 @@ public class MessageWidget : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
-        // UI_SHOW_MESSAGE carries (text, colour code); the pillar markers send colour codes 0, 1 and
-        // 2.
+        // UI_SHOW_MESSAGE carries (text, colour code); the pillar markers send the three COLOR_
+        // codes.
         ThreadPool.MainLoop.RegisterMessage(MsgID.UI_SHOW_MESSAGE, new System.Action<string, int>(OnAddMessage));
     }
 
